@@ -1,0 +1,56 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Card selling one flash.
+/// </summary>
+public class UiSubFlash : UiSub
+{
+	private HQPreferences hqPreferences;
+
+	public override void Activate (float enableButtonForTime = 0, bool hide = true)
+	{
+		hqPreferences = Singleton<HQPreferences>.Instance;
+
+		currency = hqPreferences.flashSettings [hqPreferences.flashIndex].currency;
+		price = hqPreferences.flashSettings [hqPreferences.flashIndex].value;
+
+		base.Activate (enableButtonForTime, hide);
+	}
+
+	protected override void OnBuyButtonExecution (bool bought)
+	{
+		if (bought) {
+			Singleton<GameSettings>.Instance.data.flashCount++;
+
+			UpdateCurrency ();
+
+			// Wraps back to the first price step after the last.
+			if (hqPreferences.flashIndex + 1 < hqPreferences.flashSettings.Count) {
+				hqPreferences.flashIndex++;
+			} else {
+				hqPreferences.flashIndex = 0;
+			}
+
+			// The integer range gives 3 to 7, since 8 is excluded.
+			Singleton<GameSettings>.Instance.data.flashDeathsToReset = UnityEngine.Random.Range (3, 8);
+			screenHQ.previousUsedFlash = true;
+
+			Singleton<AudioManager>.Instance.PlayOneShotSound (AudioManager.SoundType.Click);
+			if (!isOfflineCurrency) {
+				Analytics.Instance.logPurchaseEvent("hq_flash", currency, price);
+			} else {
+				Analytics.Instance.logPurchaseEvent("hq_flash", offlineCurrency, offlinePrice);
+			}
+		} else {
+			if (currency == Currency.coins) {
+				Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.coins;
+			} else {
+				Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.money;
+			}
+            
+			if (currency != Currency.video)
+				Singleton<UiManager>.Instance.SwitchToScreen (UiManager.Screens.Store, 0.3f);
+		}
+	}
+}
