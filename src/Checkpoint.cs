@@ -32,7 +32,7 @@ public class Checkpoint : MonoBehaviour
             if (BombManager.Instance.isAllBombsDefused && !isDoorOpen && !GameStateManager.isPaused)
             {
                 // During the tutorial the gate opens only from the ONE_BOMB stage onward.
-                if (TutorialManager.Instance.state >= TutorialManager.TutorialState.ONE_BOMB || TutorialManager.Instance.state == TutorialManager.TutorialState.NONE)
+                if (TutorialManager.Instance.state >= TutorialManager.State.DefuseBomb || TutorialManager.Instance.state == TutorialManager.State.None)
                 {
                     isDoorOpen = true;
                     doorTween.PlayForward();

@@ -261,9 +261,9 @@ public class QuestManager : Singleton<QuestManager>
 				QuestAttributes questAttributes = quest.QuestAttributes;
 				gamesettings.data.defusedBombs += questAttributes.rewardBombs;
 				gamesettings.data.coins += questAttributes.rewardCoins;
-				Singleton<UiManager>.Instance.menuBar.UpdateCoins();
+				Singleton<UiManager>.Instance.menuBar.UpdateCoins(false);
 				gamesettings.data.money += questAttributes.rewardMoney;
-				Singleton<UiManager>.Instance.menuBar.UpdateMoney();
+				Singleton<UiManager>.Instance.menuBar.UpdateMoney(false);
 				quest.IsCompleted = true;
 				quest.IsActive = false;
 				// Quest state is copied into the save data before SaveAll writes it out.

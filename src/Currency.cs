@@ -1,0 +1,9 @@
+/// <summary>
+/// What an offer is paid with.
+/// </summary>
+public enum Currency {
+    coins,
+    money,
+    free,
+    video
+}

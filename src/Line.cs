@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// One generated row of ground, belonging to a level (segment) of the run.
+/// </summary>
+public class Line : MonoBehaviour {
+    public int level;
+    /// <summary>
+    /// Material given to the objects spawned on this line.
+    /// </summary>
+    public Material materialObjects;
+}

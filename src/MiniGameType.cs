@@ -1,0 +1,7 @@
+/// <summary>
+/// The mini-games a bomb can be defused with.
+/// </summary>
+public enum MiniGameType {
+    Fuses,
+    CodeLock
+}
