@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Turns one typed command into input and frames, as a player on the phone would give it:
 /// wait S | tap Type[#N].Method [arg] | key KeyCode | swipe up|down|left|right | drag TypeA[#N] TypeB[#M] |
-/// text Type[#N].field value | show | pause | resume | quit. #N counts the active components of that type from 1.
+/// text Type[#N].field value | toggle Type[#N].field Method | show | pause | resume | quit | net on|off. #N counts the active components of that type from 1.
 /// </summary>
 public static class Commands {
     public static void Execute(string line) {
@@ -29,10 +29,12 @@ public static class Commands {
             case "swipe": Swipe(a); break;
             case "drag": Drag(Find(a), Find(b)); Engine.Run(0.5f); break;
             case "text": Text(a, b ?? ""); Engine.Run(0.5f); break;
+            case "toggle": Flip(a, b); Engine.Run(0.5f); break;
             case "show": Show(); break;
             case "pause": Engine.Pause(true); Engine.Step(); break;
             case "resume": Engine.Pause(false); Engine.Step(); break;
             case "quit": Engine.Quit(); break;
+            case "net": Application.internetReachability = a == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; Engine.Run(0.5f); break;
             default: Console.WriteLine("unknown command: " + parts[0]); break;
         }
     }
@@ -64,10 +66,12 @@ public static class Commands {
         if (c == null) return;
         if (!Reachable(c)) { Console.WriteLine("tap blocked: " + target); return; }
         int n = arg == null ? 0 : 1;
+        // A pointer handler (OnPointerDown) gets the touch's event data, as the event system gives it.
+        bool Ev(ParameterInfo p) => p.ParameterType == typeof(PointerEventData);
         var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Count(p => !p.IsOptional) <= n && n <= x.GetParameters().Length);
+            .FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Count(p => !p.IsOptional && !Ev(p)) <= n && n <= x.GetParameters().Count(p => !Ev(p)));
         if (m == null) { Console.WriteLine("no handler " + target); return; }
-        var args = m.GetParameters().Select((p, i) => i == 0 && arg != null ? Parse(arg, p.ParameterType) : p.DefaultValue).ToArray();
+        var args = m.GetParameters().Select((p, i) => Ev(p) ? new PointerEventData() : i == 0 && arg != null ? Parse(arg, p.ParameterType) : p.DefaultValue).ToArray();
         Call(() => m.Invoke(c, args));
     }
 
@@ -92,6 +96,7 @@ public static class Commands {
     /// <summary>Drags one UI object onto another through the EventSystems handlers.</summary>
     static void Drag(Component from, Component to) {
         if (from == null || to == null) return;
+        if (!Reachable(from)) { Console.WriteLine("drag blocked: " + from.name); return; }
         var e = new PointerEventData { position = new Vector2(from.transform.position.x, from.transform.position.y) };
         Call(() => {
             foreach (var h in from.GetComponents<Component>().OfType<IBeginDragHandler>()) h.OnBeginDrag(e);
@@ -104,6 +109,16 @@ public static class Commands {
         });
     }
 
+    /// <summary>Flips a Toggle field of a component, then taps the handler its value-changed event calls.</summary>
+    static void Flip(string target, string handler) {
+        int dot = target.LastIndexOf('.');
+        var c = Find(target.Substring(0, dot));
+        if (c == null || !Reachable(c)) return;
+        var t = (Toggle)c.GetType().GetField(target.Substring(dot + 1)).GetValue(c);
+        t.isOn = !t.isOn;
+        Tap(target.Substring(0, dot) + "." + handler, null);
+    }
+
     /// <summary>Types into an InputField field of a component and ends the edit as the field's end-edit event would.</summary>
     static void Text(string target, string value) {
         int dot = target.LastIndexOf('.');
@@ -114,17 +129,37 @@ public static class Commands {
         if (end != null) Call(() => end.Invoke(c, null));
     }
 
-    /// <summary>Prints the current screen, every shown non-empty Text under the UI canvas, and the save's totals.</summary>
+    /// <summary>Prints the current screen, every shown non-empty Text and input field under the UI canvas, and the save's totals.</summary>
     static void Show() {
         var ui = UiManager.Instance;
         Console.WriteLine("screen: " + (ui == null ? "none" : ui.currentScreen.ToString()));
         if (ui != null)
-            foreach (var t in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Component>()).OfType<Text>())
-                if (t.enabled && !string.IsNullOrEmpty(t.text) && Under(t.transform, ui.transform) && Visible(t.transform))
-                    Console.WriteLine(Path(t.transform, ui.transform) + ": " + t.text);
+            foreach (var t in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Component>()).OfType<MonoBehaviour>())
+                if (t.enabled && !string.IsNullOrEmpty(Str(t)) && Under(t.transform, ui.transform) && Visible(t.transform))
+                    Console.WriteLine(Path(t.transform, ui.transform) + ": " + Str(t) + Body(t.transform.parent));
         var gs = GameSettings.Instance;
         if (gs != null && gs.data != null)
             Console.WriteLine("coins " + (int)gs.data.coins + ", money " + (int)gs.data.money + ", rank " + (int)gs.data.rank + ", highscore " + (int)gs.data.highscore);
+        if (ui != null && ui.currentScreen == UiManager.Screens.Game) ShowRun(GameMaster.Instance);
+    }
+
+    /// <summary>During a run: level, armor, the run's counters, the player's tile and the tagged things within 3 lines of it.</summary>
+    static void ShowRun(GameMaster gm) {
+        var p = gm.player.transform.position;
+        Console.WriteLine($"run: level {gm.level}, armor {gm.health}, defused {gm.totalDefusedBombs}, coins {gm.coins}, player at x {p.x:0.#} z {p.z:0.#}");
+        foreach (var go in Engine.Objects.Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.GetComponent<Collider>() != null && g != gm.player.gameObject))
+            if (Math.Abs(go.transform.position.z - p.z) <= 3)
+                Console.WriteLine($"  {go.tag} at x {go.transform.position.x:0.#} z {go.transform.position.z:0.#}");
+    }
+
+    /// <summary>What a Text or an input field (the nickname) shows.</summary>
+    static string Str(Component c) => c is Text t ? t.text : (c as InputField)?.text;
+
+    /// <summary>A fuse's or socket's colour, which must match as well as its letter; a leaderboard line's highlight (own line).</summary>
+    static string Body(Transform t) {
+        if (t != null && t.GetComponent<UiLeaderboardLine>()?.background.activeSelf == true) return " (highlighted)";
+        var i = t == null ? null : t.GetComponent<UiFuse>()?.bodyImage ?? t.GetComponent<UiFuseSocket>()?.bodyImage;
+        return i == null ? "" : $" (colour {i.color.r:0.#} {i.color.g:0.#} {i.color.b:0.#})";
     }
 
     static bool Visible(Transform t) {

@@ -19,7 +19,8 @@ public static class Scenes {
     /// "Type" (every instance, also of subclasses) or "Type.field" (that field's placeholder, or each element):
     /// a number = array/list size; "prefab" = a prefab (kept under an inactive holder); "self" = on the owner's own
     /// object; "@field" = under the object of the owner's other field; "-" = left empty; "Name:Type" or "Name:" =
-    /// a named child (FindChild); "Type" = a component (for an abstract field type, the placeholder's component).
+    /// a named child (FindChild; the same name again is the same child); "Type" = a component (for an abstract field
+    /// type, the placeholder's component); "#Tag" or "Name:#Tag" = the object's or the named child's tag.
     /// </summary>
     static readonly Dictionary<string, string> Shapes = new Dictionary<string, string> {
         ["UiScreenPromotion"] = "CanvasGroup", ["UiScreenStorage"] = "CanvasGroup", ["UiTutorial"] = "CanvasGroup",
@@ -48,16 +49,34 @@ public static class Scenes {
         ["UiScreenQuests.questCards"] = "2 TweenPlayer", ["UiScreenQuests.cards"] = "5 Image TweenPlayer",
         ["UiScreenQuests.uiProgressCard"] = "TweenPosition",
         ["UiScreenPromotion.subPowerUps"] = "3", ["UiScreenStorage.subPowerUps"] = "3",
+        ["UiSubPowerUp.rewardName"] = "@reward", ["UiSubPowerUp.rewardValue"] = "@reward", ["UiScreenDebug.debugValueChanger"] = "1",
         ["UiScreenMiniGames.rewards"] = "3", ["UiGameBar.hearts"] = "5",
+        ["UiScreenMiniGames.canvasGroup"] = "self", ["UiScreenMiniGames.descriptionFader"] = "CanvasGroup", ["MiniGame"] = "TweenAlpha",
+        ["UiMiniGameCodeLock.codeButtons"] = "16", ["UiMiniGameFuses.sockets"] = "8", ["UiMiniGameFuses.fuses"] = "16",
+        ["UiFuseSocket.fuse"] = "Image", ["UiDragable.objectTransform"] = "self",
+        ["ObjectPoolManager.bombMiniGameBonusPrefab"] = "BombMiniGame BombBonus Collider #Bomb",
         ["MiniGameManager.currentBomb"] = "-", ["AudioManager.sounds"] = "18", ["AudioManager.characterSounds"] = "22",
         ["Player.playerModel"] = "10 prefab Animator", ["Player.empBombAnimationPrefab"] = "TweenScale",
         ["ObjectPoolManager.smallBombExplosionPrefab"] = "BurntGround: Light:",
+        ["ObjectPoolManager.coinPrefab"] = "CollectableCoin Collider #Coin", ["ObjectPoolManager.timePrefab"] = "CollectableTime Collider #Time",
+        ["ObjectPoolManager.magnetPrefab"] = "CollectableMagnet Collider #Magnet",
+        ["ObjectPoolManager.fbBoxPrefab"] = "CollectableFriendBox Collider #FBBox", ["ObjectPoolManager.bombPrefab"] = "BaseBomb Collider #Bomb",
+        ["ObjectPoolManager.carPrefabs"] = "1 prefab #Car Body:TweenPosition Body:TweenScale Body:Collider Body:#Car",
+        ["GroundGeneration.groundPrefab"] = "Line Collider", ["GroundGeneration.roadPrefab"] = "Line Collider Lane:ObjectGeneration",
+        ["GroundGeneration.waterPrefab"] = "Line Collider #Water Bridge:Collider Bridge:#Bridge Bridge2:Collider Bridge2:#Bridge",
+        ["GroundGeneration.gatePrefab"] = "Line Collider", ["GroundGeneration.triggerPrefab"] = "TutorialTrigger Collider",
+        ["ObjectGeneration.actualTweenPos"] = "-", ["UiObjectPoolManager.bombTimerPrefab"] = "Text",
+        ["UiScreenGame.gateTimerText"] = "@gateTimer", ["UiScreenGame.gateTimerWarning"] = "@gateTimer",
+        ["UiScreenGame.armorLostText"] = "@armorLostTween",
     };
 
     static readonly string Persistent = "Analytics BuildPreferences TutorialManager QuestManager DatabaseHandler SocialManager " +
         "LootManager AdsController Purchaser FacebookController LeaderboardData AudioManager FxPreloader SceneFunctions " +
         "CharacterPreferences RankPreferences HQPreferences CollectablePreferences PowerUpManager MiniGamePreferences " +
         "MGCodeLockPreferences MGFusesPreferences GameSettings";
+
+    /// <summary>Settings given as "Type.field=json value" (host arguments), applied after the json files.</summary>
+    public static readonly List<string> Overrides = new List<string>();
 
     const int MaxDepth = 6;
     static readonly Assembly Game = typeof(UiScreen).Assembly, Unity = typeof(GameObject).Assembly;
@@ -92,6 +111,12 @@ public static class Scenes {
         foreach (var c in roots.ToList()) Fill(c, 0);
         if (persistent && holder != null) Object.DontDestroyOnLoad(holder);
         SetCardKeys();
+        foreach (var l in made.OfType<UiLeaderboardLine>()) l.background.SetActive(false);   // the highlight: own line only
+        // The code lock's buttons carry its numbers, then its specials; its hint's text is in its hint.
+        foreach (var l in made.OfType<UiMiniGameCodeLock>())
+            for (int i = 0; i < l.codeButtons.Length; i++) l.codeButtons[i].label.text = l.numbers.Concat(l.specials).ElementAt(i);
+        foreach (var s in made.OfType<UiScreenMiniGames>()) s.hintCodeLockText.transform.SetParent(s.hintCodeLock.transform, false);
+        foreach (var g in made.OfType<GroundGeneration>().ToList()) Ground(g, made.OfType<ObjectPoolManager>().First());
     }
 
     /// <summary>
@@ -120,6 +145,8 @@ public static class Scenes {
         if (c is UiScreen) go.AddComponent<Animator>().AddEvent("Visible", false, 0.3f, "AnimationDeactivated");
         var file = Path.Combine(AppContext.BaseDirectory, "Settings", t.Name + ".json");
         if (File.Exists(file)) JsonConvert.PopulateObject(File.ReadAllText(file), c, Json);
+        foreach (var kv in Overrides.Where(o => o.StartsWith(t.Name + ".")).Select(o => o.Substring(t.Name.Length + 1).Split('=', 2)))
+            JsonConvert.PopulateObject("{\"" + kv[0] + "\":" + kv[1] + "}", c, Json);
         for (var b = t; b != null && b.Assembly == Game; b = b.BaseType)
             if (Shapes.TryGetValue(b.Name, out var s)) Shape(go, s);
         return c;
@@ -130,9 +157,10 @@ public static class Scenes {
         foreach (var tok in (shape ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
             if (char.IsDigit(tok[0]) || tok[0] == '@' || tok == "prefab" || tok == "self" || tok == "-") continue;
             int i = tok.IndexOf(':');
-            if (i < 0) { if (Get(go, T(tok)) == null && !T(tok).IsAbstract) Add(go, T(tok)); continue; }
-            var child = Child(go.transform, tok.Substring(0, i));
-            if (i + 1 < tok.Length) Add(child, T(tok.Substring(i + 1)));
+            var on = i < 0 ? go : go.transform.FindChild(tok.Substring(0, i))?.gameObject ?? Child(go.transform, tok.Substring(0, i));
+            var s = tok.Substring(i + 1);
+            if (s.StartsWith("#")) on.tag = s.Substring(1);
+            else if (s != "" && Get(on, T(s)) == null && !T(s).IsAbstract) Add(on, T(s));
         }
     }
 
@@ -243,8 +271,33 @@ public static class Scenes {
         foreach (var s in made.OfType<UiScreenStore>()) {
             Keys(s.coinsRT, "coins"); Keys(s.moneyRT, "money"); Keys(s.gearRT, "gear");
         }
-        foreach (var s in made.OfType<UiScreenAftermatch>())
-            foreach (var c in s.cards) c.GetComponent<UiStoreCard>().key = "coins1";
+        foreach (var s in made.OfType<UiScreenAftermatch>()) s.cards[3].GetComponent<UiStoreCard>().key = "coins1";   // its coin offer
+    }
+
+    /// <summary>
+    /// The Game scene's line prefabs: a line-wide box at ground level (the trigger's a bit higher, so that no pickup
+    /// goes on its line), plain ground with tiles, the road's lane driving the pool's car, water's bridges standing out
+    /// of it, and on the gate line a Checkpoint two levels below the Line with a door (Obstacle) rising out of the way.
+    /// </summary>
+    static void Ground(GroundGeneration g, ObjectPoolManager pools) {
+        foreach (var line in new[] { g.groundPrefab, g.roadPrefab, g.waterPrefab, g.gatePrefab }) Box(line, -0.5f);
+        Box(g.triggerPrefab, 0f);
+        g.groundPrefab.GetComponent<Line>().tiles = true;
+        g.roadPrefab.transform.FindChild("Lane").GetComponent<ObjectGeneration>().prefab = new List<GameObject> { pools.carPrefabs[0] };
+        foreach (Transform bridge in g.waterPrefab.transform) bridge.GetComponent<Collider>().center = new Vector3(0, -0.4f, 0);
+        var checkpoint = Child(Child(g.gatePrefab.transform, "Gate").transform, "Checkpoint");
+        Box(checkpoint, 0f);
+        var door = ((Checkpoint)Add(checkpoint, typeof(Checkpoint))).door = Child(checkpoint.transform, "Door");
+        door.tag = "Obstacle";
+        Box(door, 0f);
+        var tween = (TweenPosition)Add(door, typeof(TweenPosition));
+        tween.from = new Vector3(0, 0.5f, 0); tween.to = new Vector3(0, 4, 0);
+    }
+
+    /// <summary>The object's collider (added if missing) made line-wide, one unit high around y.</summary>
+    static void Box(GameObject go, float y) {
+        var c = go.GetComponent<Collider>() ?? (Collider)Add(go, typeof(Collider));
+        c.size = new Vector3(14, 1, 1); c.center = new Vector3(0, y, 0);
     }
 
     static void Keys(List<RectTransform> cards, string key) {

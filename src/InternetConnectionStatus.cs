@@ -1,11 +1,11 @@
-using System.Net.NetworkInformation;
+using UnityEngine;
 
 /// <summary>
-/// Tells whether the device has a network connection.
+/// Tells whether the device can reach the network.
 /// </summary>
 public static class InternetConnectionStatus {
 
     public static bool IsInternetConnection() {
-        return NetworkInterface.GetIsNetworkAvailable();
+        return Application.internetReachability != NetworkReachability.NotReachable;
     }
 }

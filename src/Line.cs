@@ -9,4 +9,8 @@ public class Line : MonoBehaviour {
     /// Material given to the objects spawned on this line.
     /// </summary>
     public Material materialObjects;
+    /// <summary>
+    /// Plain ground: bombs and pickups may be put on its tiles.
+    /// </summary>
+    public bool tiles;
 }

@@ -1,16 +1,31 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// In-game HUD screen: shows the game bar while a run is on screen; Back pauses the run.
+/// In-game HUD screen: shows the game bar and the bombs' timers while a run is on screen, the gate's countdown, the
+/// armor lost, the arrow to a friend's box and the D-pad or swipe control; Back pauses the run.
 /// </summary>
 public class UiScreenGame : UiScreen {
+    public GameObject gateTimer;
+    public Text gateTimerText;
+    /// <summary>
+    /// Played from the last 5 seconds of the gate's countdown on.
+    /// </summary>
+    public TweenScale gateTimerWarning;
+    public Text armorLostText;
+    public TweenPlayer armorLostTween;
+    public GameObject friendArrow;
+    public GameObject dpad;
+
     protected override void ScreenActivation() {
         Singleton<UiManager>.Instance.gameBar.Show();
+        Singleton<UiObjectPoolManager>.Instance.bombTimerContainer.gameObject.SetActive(true);
+        RefreshControl();
     }
 
     protected override void ScreenDeactivation() {
         Singleton<UiManager>.Instance.gameBar.Hide();
+        Singleton<UiObjectPoolManager>.Instance.bombTimerContainer.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -35,12 +50,64 @@ public class UiScreenGame : UiScreen {
         Singleton<AudioManager>.Instance.PlayOneShotSound(AudioManager.SoundType.Click, 0f, 0f);
     }
 
-    public void DeactivateFriendArrow() { throw new NotImplementedException(); }
-    public void DeactivateGateTimer() { throw new NotImplementedException(); }
-    public void ActivateGateTimer(Vector3 worldPosition) { throw new NotImplementedException(); }
-    public void SetGateTimer(float timer) { throw new NotImplementedException(); }
-    public void ActivateGateTimerWarning() { throw new NotImplementedException(); }
-    public void EndGateTimer() { throw new NotImplementedException(); }
-    public void AddRemovedArmorUi(int value) { throw new NotImplementedException(); }
-    public void RefreshControl() { throw new NotImplementedException(); }
+    public void ExecuteButtonUp() {
+        Bounce.instance.Move(Bounce.Direction.UP);
+    }
+
+    public void ExecuteButtonDown() {
+        Bounce.instance.Move(Bounce.Direction.DOWN);
+    }
+
+    public void ExecuteButtonLeft() {
+        Bounce.instance.Move(Bounce.Direction.LEFT);
+    }
+
+    public void ExecuteButtonRight() {
+        Bounce.instance.Move(Bounce.Direction.RIGHT);
+    }
+
+    public void DeactivateFriendArrow() {
+        friendArrow.SetActive(false);
+    }
+
+    public void DeactivateGateTimer() {
+        gateTimer.SetActive(false);
+    }
+
+    /// <summary>
+    /// Shows the gate's countdown at the gate.
+    /// </summary>
+    public void ActivateGateTimer(Vector3 worldPosition) {
+        gateTimer.SetActive(true);
+        gateTimer.transform.position = worldPosition;
+        gateTimerWarning.ResetToStart();
+    }
+
+    public void SetGateTimer(float timer) {
+        gateTimerText.text = Mathf.CeilToInt(timer).ToString();
+    }
+
+    public void ActivateGateTimerWarning() {
+        gateTimerWarning.PlayForward();
+    }
+
+    public void EndGateTimer() {
+        gateTimerText.text = "0";
+        gateTimerWarning.ResetToStart();
+    }
+
+    /// <summary>
+    /// Pops up the armor points just lost.
+    /// </summary>
+    public void AddRemovedArmorUi(int value) {
+        armorLostText.text = "-" + value;
+        armorLostTween.Play();
+    }
+
+    /// <summary>
+    /// D-pad buttons with the D-pad option, else swipes (Bounce reads the option).
+    /// </summary>
+    public void RefreshControl() {
+        dpad.SetActive(Singleton<GameSettings>.Instance.data.options.dpad);
+    }
 }

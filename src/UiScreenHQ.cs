@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -14,12 +13,14 @@ public class UiScreenHQ : UiScreen {
     public bool previousUsedEmpBomb;
     public bool previousUsedFlash;
 
+    /// <summary>
+    /// Loads a video for the video-priced offers. The offer cards themselves are not laid out here yet.
+    /// </summary>
     protected override void ScreenActivation() {
-        throw new NotImplementedException();
+        Singleton<AdsController>.Instance.RequestVideo();
     }
 
     protected override void ScreenDeactivation() {
-        throw new NotImplementedException();
     }
 
     protected override void InternetConnectionChanged() {

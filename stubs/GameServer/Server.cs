@@ -12,14 +12,15 @@ using System.Threading.Tasks;
 
 namespace GameServer {
     /// <summary>
-    /// JSON POST routes. player/start {id, secret}: that player, or a new one when unknown -> {id, secret, name, country}.
+    /// JSON POST routes. player/start {id, secret}: that player, or a new one when unknown (in the request's country, else "us",
+    /// standing for the address's country) -> {id, secret, name, country}.
     /// player/highscore {id, secret, score, characterID[, fbId]} -> {highscore} (the best kept, with its character).
     /// player/name {id, secret, name} -> {status: OK|Taken|NotValid, name}.
     /// leaderboard {[id, secret, fbId, friends: [fb ids]]} -> {global, local, friends}: top lines plus the caller's own.
     /// Bad credentials on player/highscore and player/name: 403.
     /// </summary>
     public class Server {
-        class Player { public int id, score, characterID; public string secret, name, country = "us", fbId; }
+        class Player { public int id, score, characterID; public string secret, name, country, fbId; }
 
         const int Top = 100;
         readonly List<Player> players = new List<Player>();
@@ -59,7 +60,7 @@ namespace GameServer {
             Player me = Find(req);
             switch (path) {
                 case "player/start":
-                    me ??= Register();
+                    me ??= Register((string)req["country"] ?? "us");
                     return new { me.id, me.secret, me.name, me.country };
                 case "player/highscore" when me != null:
                     int score = (int)req["score"];
@@ -95,10 +96,10 @@ namespace GameServer {
             return p;
         }
 
-        Player Register() {
+        Player Register(string country) {
             string name;
             do name = "Player" + random.Next(1000, 10000); while (Taken(name, null));
-            Player p = new Player { id = players.Count + 1, secret = Guid.NewGuid().ToString("N"), name = name };
+            Player p = new Player { id = players.Count + 1, secret = Guid.NewGuid().ToString("N"), name = name, country = country };
             players.Add(p);
             return p;
         }

@@ -66,7 +66,7 @@ namespace UnityEngine.Purchasing {
     }
     public class PurchaseEventArgs {
         public Product purchasedProduct { get; }
-        internal PurchaseEventArgs(Product p) { purchasedProduct = p; }
+        public PurchaseEventArgs(Product p) { purchasedProduct = p; }
     }
 
     public static class UnityPurchasing {

@@ -5,12 +5,15 @@ namespace UnityEngine {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2 }
     public static class SleepTimeout { public const int NeverSleep = -1; }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application {
         public static bool isEditor => false;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
         public static string bundleIdentifier => "com.company.product";
+        /// <summary>Settable by the host (command "net on|off"); online unless told otherwise.</summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit() => Engine.QuitRequested = true;
     }
 

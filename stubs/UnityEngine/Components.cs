@@ -14,7 +14,9 @@ namespace UnityEngine {
         public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+        /// <summary>Host-facing: the clip last played as a one-shot.</summary>
+        public AudioClip lastOneShot;
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => lastOneShot = clip;
         public void Stop() => isPlaying = false;
     }
 

@@ -20,6 +20,7 @@ namespace UnityEngine {
         public static void Step() {
             Time.BeginFrame();
             Input.BeginFrame();
+            DestroyDoomed();   // Destroy called between frames (host input) ends that frame, before a scene load
             SceneManager.ApplyPending();
             foreach (var mb in Behaviours()) if (!mb.started && mb.awoken && mb.on && Alive(mb)) { mb.started = true; Send(mb, "Start"); }
             foreach (var mb in Behaviours()) if (mb.started && mb.on && Alive(mb)) Send(mb, "Update");
@@ -28,10 +29,14 @@ namespace UnityEngine {
             foreach (var mb in Behaviours()) if (mb.started && mb.on && Alive(mb)) Send(mb, "LateUpdate");
             Physics.Step();
             Coroutine.Tick(true);
-            while (doomed.Count > 0) { var l = doomed.ToArray(); doomed.Clear(); foreach (var o in l) DestroyNow(o); }
-            objects.RemoveAll(g => g.destroyed);
+            DestroyDoomed();
             Time.EndFrame();
             Input.EndFrame();
+        }
+
+        static void DestroyDoomed() {
+            while (doomed.Count > 0) { var l = doomed.ToArray(); doomed.Clear(); foreach (var o in l) DestroyNow(o); }
+            objects.RemoveAll(g => g.destroyed);
         }
 
         public static void Run(float seconds) { double end = Time.rt + seconds - 1e-6; while (Time.rt < end) Step(); }
