@@ -143,12 +143,12 @@ public static class Commands {
         if (ui != null && ui.currentScreen == UiManager.Screens.Game) ShowRun(GameMaster.Instance);
     }
 
-    /// <summary>During a run: level, armor, the run's counters, the player's tile and the tagged things within 3 lines of it.</summary>
+    /// <summary>During a run: level, armor, the run's counters, the player's tile, the bombs and the tagged things within 3 lines of it.</summary>
     static void ShowRun(GameMaster gm) {
         var p = gm.player.transform.position;
         Console.WriteLine($"run: level {gm.level}, armor {gm.health}, defused {gm.totalDefusedBombs}, coins {gm.coins}, player at x {p.x:0.#} z {p.z:0.#}");
         foreach (var go in Engine.Objects.Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.GetComponent<Collider>() != null && g != gm.player.gameObject))
-            if (Math.Abs(go.transform.position.z - p.z) <= 3)
+            if (go.tag == "Bomb" || Math.Abs(go.transform.position.z - p.z) <= 3)
                 Console.WriteLine($"  {go.tag} at x {go.transform.position.x:0.#} z {go.transform.position.z:0.#}");
     }
 

@@ -52,6 +52,7 @@ public static class Scenes {
         ["UiSubPowerUp.rewardName"] = "@reward", ["UiSubPowerUp.rewardValue"] = "@reward", ["UiScreenDebug.debugValueChanger"] = "1",
         ["UiScreenMiniGames.rewards"] = "3", ["UiGameBar.hearts"] = "5",
         ["UiScreenMiniGames.canvasGroup"] = "self", ["UiScreenMiniGames.descriptionFader"] = "CanvasGroup", ["MiniGame"] = "TweenAlpha",
+        ["UiScreenMiniGames.hintCodeLock"] = "@containerHint", ["UiScreenMiniGames.hintFuses"] = "@containerHint",
         ["UiMiniGameCodeLock.codeButtons"] = "16", ["UiMiniGameFuses.sockets"] = "8", ["UiMiniGameFuses.fuses"] = "16",
         ["UiFuseSocket.fuse"] = "Image", ["UiDragable.objectTransform"] = "self",
         ["ObjectPoolManager.bombMiniGameBonusPrefab"] = "BombMiniGame BombBonus Collider #Bomb",

@@ -42,13 +42,16 @@ public class BombManager : Singleton<BombManager> {
 
     /// <summary>
     /// Takes the bombs there are off the map and puts the level's bombs on free tiles of the current level ahead of
-    /// the player; level 0 gives the tutorial's one bomb.
+    /// the player; level 0 gives the tutorial's one bomb. Once the rank opens a mini game, one of them is a mini-game bomb.
     /// </summary>
     public void RecalculateBombs(int level) {
         foreach (BaseBomb bomb in bombList) bomb.Release();
         bombList.Clear();
-        Pool pool = Singleton<ObjectPoolManager>.Instance.bombPool;
+        ObjectPoolManager pools = Singleton<ObjectPoolManager>.Instance;
+        MiniGamePreferences miniGames = Singleton<MiniGamePreferences>.Instance;
+        bool miniGame = level > 0 && (miniGames.isFusesAvailable || miniGames.isCodeLockAvailable);
         for (int i = Mathf.Clamp(1 + level / levelsPerBomb, 1, maxBombs); i > 0; i--) {
+            Pool pool = miniGame && i == 1 ? pools.bombMiniGameBonusPool : pools.bombPool;
             GameObject go = GroundGeneration.Instance.Place(pool, GameMaster.Instance.level);
             if (go == null) return;
             BaseBomb bomb = go.GetComponent<BaseBomb>();

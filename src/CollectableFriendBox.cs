@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A Facebook friend's box: its value in money, and the visit recorded for today; the game screen's arrow shows it.
+/// A Facebook friend's box: collecting it records the visit for today; the game screen's arrow shows it.
 /// </summary>
 public class CollectableFriendBox : Collectable {
 
     protected override void OnCollect() {
         List<SL_VisitedFriend> visits = Singleton<GameSettings>.Instance.data.visitedFriends;
         visits.Add(new SL_VisitedFriend { lastVisited = Singleton<QuestManager>.Instance.ToUnixTime(DateTime.UtcNow) });
-        GameMaster.Instance.AddMoney(value);
         Deactivate();
     }
 

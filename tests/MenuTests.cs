@@ -219,8 +219,8 @@ public class MenuTests {
         var o = UM.screenOptions;
         Assert.Equal(("SOUNDS: ON", "MUSIC: ON", "60 FPS"), (o.soundsButtonText.text, o.musicButtonText.text, o.fpsButtonText.text));
         bool dpad = Boot.Data.options.dpad;
-        o.toggleSound.isOn = o.toggleMusic.isOn = o.toggleFps.isOn = false;
-        Boot.Run("tap UiScreenOptions.ExecuteButtonSound", "tap UiScreenOptions.ExecuteButtonMusic", "tap UiScreenOptions.ExecuteButtonFps", "tap UiScreenOptions.ExecuteButtonControls");
+        Boot.Run("toggle UiScreenOptions.toggleSound ExecuteButtonSound", "toggle UiScreenOptions.toggleMusic ExecuteButtonMusic",
+            "toggle UiScreenOptions.toggleFps ExecuteButtonFps", "tap UiScreenOptions.ExecuteButtonControls");
         Assert.Equal(("SOUNDS: OFF", "MUSIC: OFF", "30 FPS"), (o.soundsButtonText.text, o.musicButtonText.text, o.fpsButtonText.text));
         Assert.True(AudioManager.Instance.soundAudioSource.mute && AudioManager.Instance.musicAudioSource.mute);
         Assert.Equal((0, 30), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));

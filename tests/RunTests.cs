@@ -38,6 +38,9 @@ public class RunTests {
         Boot.Run("wait 2.5");
     }
 
+    /// <summary>The next bomb defused is a rank up.</summary>
+    static void RankUpNext() => Boot.Data.defusedBombs = RankPreferences.Instance.settings[0].defusedBombs - 1;
+
     static void WaitFor(Func<bool> done, int seconds = 40) {
         for (int i = 0; i < seconds && !done(); i++) Boot.Run("wait 1");
     }
@@ -70,7 +73,7 @@ public class RunTests {
         Boot.Data.characterEquipped = 1;
         Boot.Run("tap UiScreenMainMenu.ExecuteButtonPlay", "wait 1", "swipe up", "swipe up");
         Assert.Equal(2, P.z);
-        Assert.NotEmpty(Object.FindObjectsOfType<Collider>().Where(c => c.tag == "Car" && c.transform.position.z == 2));
+        Assert.Contains(Object.FindObjectsOfType<Collider>(), c => c.tag == "Car" && c.transform.position.z == 2);
         WaitFor(() => GM.health < 2, 30);
         Assert.Equal(1, GM.health);
         Assert.True(GM.player.immortal);
@@ -112,7 +115,7 @@ public class RunTests {
         float gate = P.z;
         Boot.Run("tap UiScreenHQ.ExecuteButtonContinue", "wait 1");
         Assert.Equal(UiManager.Screens.Game, Boot.Screen);
-        Assert.Equal((2, 2, 0), (GM.level, GM.checkpointCount, GM.coins));
+        Assert.Equal((2, 2, 0), (GM.level, GM.checkpointCount, GM.defusedBombs));
         Assert.Equal(new Vector3(0.5f, 0, gate + 1), P);
         Assert.Equal(2, BombManager.Instance.bombList.Count);
         Assert.All(BombManager.Instance.bombList, b => Assert.True(b.transform.position.z > gate && !b.isDefused));
@@ -121,6 +124,7 @@ public class RunTests {
     [Fact] // C12, C13
     public void ALateArrivalAtTheGateDropsTheLoot() {
         Play(AllGround, NoWater);
+        RankUpNext();
         GM.AddCoin(7);
         Defuse();
         WaitFor(() => UM.screenGame.gateTimerText.text == "0");
@@ -128,12 +132,13 @@ public class RunTests {
         Walk(new Vector3(P.x, 0, Gate));
         Boot.Run("wait 2");
         Assert.Equal((0, 0), ((int)Boot.Data.coins, GM.totalCoins));
-        Assert.Equal(UiManager.Screens.Promotion, Boot.Screen);   // the first bomb is a rank up
+        Assert.Equal(UiManager.Screens.Promotion, Boot.Screen);
     }
 
     [Fact] // C16, D1, D3, F1, F2
     public void HomeFromPauseEndsTheRunWithItsHighscoreOnTheAftermatch() {
         Play(AllGround, NoWater);
+        RankUpNext();
         Defuse();
         Boot.Run("tap UiScreenGame.ExecuteButtonPause", "wait 1");
         Assert.Equal(UiManager.Screens.Pause, Boot.Screen);
@@ -210,11 +215,22 @@ public class RunTests {
         Assert.False(GM.isGameEnded);
     }
 
+    [Fact] // C5: from rank 2 a level's bomb is defused through a mini game
+    public void FromRankTwoTheBombOfALevelOpensAMiniGame() {
+        Menu(AllGround, NoWater);
+        Boot.Data.rank = 2;
+        Boot.Run("tap UiScreenMainMenu.ExecuteButtonPlay", "wait 1");
+        Assert.IsType<BombMiniGame>(Assert.Single(BombManager.Instance.bombList));
+        Walk(Bomb.transform.position);
+        Boot.Run("wait 2");
+        Assert.Equal(UiManager.Screens.MiniGames, Boot.Screen);
+    }
+
     [Fact] // C5, C16: stepping off stops defusing; a bomb's timer out ends the run
     public void SteppingOffStopsDefusingAndTheBombExplodesWhenItsTimerRunsOut() {
         Play(AllGround, NoWater);
         Walk(Bomb.transform.position);
-        Boot.Run("wait 1", "swipe left", "wait 2");
+        Boot.Run("wait 1", "swipe down", "wait 2");
         Assert.False(Bomb.isDefused || Bomb.isDefusing);
         WaitFor(() => Boot.Screen == UiManager.Screens.Aftermatch);
         Assert.Equal(UiManager.Screens.Aftermatch, Boot.Screen);
