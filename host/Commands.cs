@@ -143,10 +143,17 @@ public static class Commands {
         if (ui != null && ui.currentScreen == UiManager.Screens.Game) ShowRun(GameMaster.Instance);
     }
 
-    /// <summary>During a run: level, armor, the run's counters, the player's tile, the bombs and the tagged things within 3 lines of it.</summary>
+    /// <summary>During a run: level, armor, the run's counters, EMPs and flashes, the player's tile, the bombs, the tagged things
+    /// within 3 lines of it, the units (a sniper's aim, a grenadier's shells) and the tiles of coming explosions.</summary>
     static void ShowRun(GameMaster gm) {
         var p = gm.player.transform.position;
-        Console.WriteLine($"run: level {gm.level}, armor {gm.health}, defused {gm.totalDefusedBombs}, coins {gm.coins}, player at x {p.x:0.#} z {p.z:0.#}");
+        var d = GameSettings.Instance.data;
+        Console.WriteLine($"run: level {gm.level}, armor {gm.health}, defused {gm.totalDefusedBombs}, coins {gm.coins}, emp {d.empCount}, flash {d.flashCount}, player at x {p.x:0.#} z {p.z:0.#}");
+        foreach (var u in UnityEngine.Object.FindObjectsOfType<BaseUnit>())
+            Console.WriteLine($"  {u.GetType().Name} at x {u.transform.position.x:0.#} z {u.transform.position.z:0.#}" + (u is Sniper s
+                ? $", aiming {s.sniper.localRotation.eulerAngles.y:0}" : $", shells {((Grenadier)u).currentShells}") + (u.isStunned ? ", stunned" : ""));
+        foreach (var e in UnityEngine.Object.FindObjectsOfType<ExplosionSquare>())
+            Console.WriteLine($"  explosion due at x {e.transform.position.x:0.#} z {e.transform.position.z:0.#}");
         foreach (var go in Engine.Objects.Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.GetComponent<Collider>() != null && g != gm.player.gameObject))
             if (go.tag == "Bomb" || Math.Abs(go.transform.position.z - p.z) <= 3)
                 Console.WriteLine($"  {go.tag} at x {go.transform.position.x:0.#} z {go.transform.position.z:0.#}");

@@ -58,7 +58,7 @@ public static class Scenes {
         ["ObjectPoolManager.bombMiniGameBonusPrefab"] = "BombMiniGame BombBonus Collider #Bomb",
         ["MiniGameManager.currentBomb"] = "-", ["AudioManager.sounds"] = "18", ["AudioManager.characterSounds"] = "22",
         ["Player.playerModel"] = "10 prefab Animator", ["Player.empBombAnimationPrefab"] = "TweenScale",
-        ["ObjectPoolManager.smallBombExplosionPrefab"] = "BurntGround: Light:",
+        ["ObjectPoolManager.smallBombExplosionPrefab"] = "BurntGround: Light: PlaySound", ["PlaySound.sounds"] = "1",
         ["ObjectPoolManager.coinPrefab"] = "CollectableCoin Collider #Coin", ["ObjectPoolManager.timePrefab"] = "CollectableTime Collider #Time",
         ["ObjectPoolManager.magnetPrefab"] = "CollectableMagnet Collider #Magnet",
         ["ObjectPoolManager.fbBoxPrefab"] = "CollectableFriendBox Collider #FBBox", ["ObjectPoolManager.bombPrefab"] = "BaseBomb Collider #Bomb",
@@ -69,6 +69,11 @@ public static class Scenes {
         ["ObjectGeneration.actualTweenPos"] = "-", ["UiObjectPoolManager.bombTimerPrefab"] = "Text",
         ["UiScreenGame.gateTimerText"] = "@gateTimer", ["UiScreenGame.gateTimerWarning"] = "@gateTimer",
         ["UiScreenGame.armorLostText"] = "@armorLostTween",
+        ["ObjectPoolManager.sniperPrefab"] = "Sniper Collider", ["ObjectPoolManager.grenadierPrefab"] = "Grenadier Collider",
+        ["ObjectPoolManager.grenadePrefab"] = "Grenade", ["ObjectPoolManager.explosionSquarePrefab"] = "ExplosionSquare Collider",
+        ["Sniper.sniper"] = "TweenRotation", ["Sniper.tweenRotation"] = "-", ["Unit.fireDirection"] = "@sniper",
+        ["Sniper.ACBeforeFire"] = "1", ["Sniper.ACRandom"] = "1", ["Grenadier.ACBeforeFire"] = "1", ["Grenadier.ACRandom"] = "1",
+        ["Grenadier.animator"] = "GrenadierEvent", ["GrenadierEvent.g"] = "-", ["Grenadier.grenadePrefab"] = "-",
     };
 
     static readonly string Persistent = "Analytics BuildPreferences TutorialManager QuestManager DatabaseHandler SocialManager " +
@@ -118,6 +123,7 @@ public static class Scenes {
             for (int i = 0; i < l.codeButtons.Length; i++) l.codeButtons[i].label.text = l.numbers.Concat(l.specials).ElementAt(i);
         foreach (var s in made.OfType<UiScreenMiniGames>()) s.hintCodeLockText.transform.SetParent(s.hintCodeLock.transform, false);
         foreach (var g in made.OfType<GroundGeneration>().ToList()) Ground(g, made.OfType<ObjectPoolManager>().First());
+        foreach (var p in made.OfType<ObjectPoolManager>().ToList()) Units(p);
     }
 
     /// <summary>
@@ -293,6 +299,23 @@ public static class Scenes {
         Box(door, 0f);
         var tween = (TweenPosition)Add(door, typeof(TweenPosition));
         tween.from = new Vector3(0, 0.5f, 0); tween.to = new Vector3(0, 4, 0);
+    }
+
+    /// <summary>
+    /// The units' prefabs: the sniper's firing point (its ray goes along the point's local up) turns with its body, at
+    /// chest height; the grenadier's model plays its throw and reload clips (GrenadierClip), whose events reach
+    /// GrenadierEvent; explosion squares are triggers the raycasts pass through (layer Ignore Raycast).
+    /// </summary>
+    static void Units(ObjectPoolManager pools) {
+        var s = pools.sniperPrefab.GetComponent<Sniper>();
+        s.tweenRotation = s.sniper.GetComponent<TweenRotation>();
+        s.fireDirection.localPosition = new Vector3(0, 0.3f, 0);
+        s.fireDirection.localRotation = Quaternion.Euler(90, 0, 0);
+        var g = pools.grenadierPrefab.GetComponent<Grenadier>();
+        g.animator.GetComponent<GrenadierEvent>().g = g;
+        g.animator.gameObject.AddComponent<GrenadierClip>();
+        g.animator.AddEvent("Reload", null, 0f, "PlayReload");
+        pools.explosionSquarePrefab.layer = 2;
     }
 
     /// <summary>The object's collider (added if missing) made line-wide, one unit high around y.</summary>

@@ -35,6 +35,11 @@ public class GroundGeneration : Singleton<GroundGeneration> {
     /// </summary>
     public float magnetChance = 0.3f;
     /// <summary>
+    /// A sniper on each level from sniperLevel on, a grenadier from grenadierLevel on.
+    /// </summary>
+    public int sniperLevel = 2;
+    public int grenadierLevel = 3;
+    /// <summary>
     /// Gate countdown: base seconds plus seconds for each line between the player and the gate.
     /// </summary>
     public float timeBase = 5f;
@@ -75,6 +80,10 @@ public class GroundGeneration : Singleton<GroundGeneration> {
         float z = lines.Find(l => l.level >= passedLevel).transform.position.z;
         foreach (Collectable item in FindObjectsOfType<Collectable>()) {
             if (item.transform.position.z < z) item.Deactivate();
+        }
+        ObjectPoolManager pools = Singleton<ObjectPoolManager>.Instance;
+        foreach (BaseUnit unit in FindObjectsOfType<BaseUnit>()) {
+            if (unit.transform.position.z < z) (unit is Sniper ? pools.sniperPool : pools.grenadierPool).Release(unit.gameObject);
         }
         foreach (Line line in lines.FindAll(l => l.level < passedLevel)) {
             foreach (ObjectGeneration lane in line.GetComponentsInChildren<ObjectGeneration>()) lane.ReleaseAllCars();
@@ -125,6 +134,8 @@ public class GroundGeneration : Singleton<GroundGeneration> {
         for (int i = 0; i < coinsPerLevel; i++) Put(pools.coinPool, level);
         for (int i = 0; i < timeCoinsPerLevel; i++) Put(pools.timePool, level);
         if (Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.Magnet) > 0f && Random.value < magnetChance) Put(pools.magnetPool, level);
+        if (level >= sniperLevel) PutUnit(pools.sniperPool, level);
+        if (level >= grenadierLevel) PutUnit(pools.grenadierPool, level);
     }
 
     /// <summary>
@@ -145,6 +156,20 @@ public class GroundGeneration : Singleton<GroundGeneration> {
     void Put(Pool pool, int level) {
         GameObject item = Place(pool, level);
         if (item != null) item.GetComponent<Collectable>().Activate();
+    }
+
+    /// <summary>
+    /// A sniper or grenadier of the pool on a free tile of the level, set up for the level.
+    /// </summary>
+    void PutUnit(Pool pool, int level) {
+        GameObject go = Place(pool, level);
+        if (go == null) return;
+        if (go.GetComponent<Sniper>() != null) {
+            go.GetComponent<Sniper>().Init(level);
+        } else {
+            go.GetComponent<Grenadier>().Init(level);
+        }
+        go.SetActive(true);
     }
 
     /// <summary>

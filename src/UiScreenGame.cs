@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// In-game HUD screen: shows the game bar and the bombs' timers while a run is on screen, the gate's countdown, the
-/// armor lost, the arrow to a friend's box and the D-pad or swipe control; Back pauses the run.
+/// armor lost, the arrow to a friend's box, the D-pad or swipe control and the EMP and flash buttons; Back pauses the run.
 /// </summary>
 public class UiScreenGame : UiScreen {
     public GameObject gateTimer;
@@ -64,6 +64,20 @@ public class UiScreenGame : UiScreen {
 
     public void ExecuteButtonRight() {
         Bounce.instance.Move(Bounce.Direction.RIGHT);
+    }
+
+    /// <summary>
+    /// EMP button: one of the saved EMPs stops the level's bombs (not while it cools down).
+    /// </summary>
+    public void ExecuteButtonEmp() {
+        Singleton<GameMaster>.Instance.UseEmp();
+    }
+
+    /// <summary>
+    /// Flash button: one of the saved flash grenades stuns the units (not while it cools down).
+    /// </summary>
+    public void ExecuteButtonFlash() {
+        Singleton<GameMaster>.Instance.UseFlash();
     }
 
     public void DeactivateFriendArrow() {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Headquarters screen between two segments of a run; Continue (also Back and Space) starts the next segment.
+/// Headquarters screen between two segments of a run: offer cards (double the segment's coins, an EMP, a flash
+/// grenade, free money, the next character on sale); Continue (also Back and Space) starts the next segment.
 /// </summary>
 public class UiScreenHQ : UiScreen {
     /// <summary>
@@ -13,11 +14,47 @@ public class UiScreenHQ : UiScreen {
     public bool previousUsedEmpBomb;
     public bool previousUsedFlash;
 
+    public UiSubDoubleCoins subDoubleCoins;
+    public UiSubEmpBomb subEmpBomb;
+    public UiSubFlash subFlash;
+    public UiFreeMoney subFreeMoney;
+    public UiCharacterItem characterSale;
+
     /// <summary>
-    /// Loads a video for the video-priced offers. The offer cards themselves are not laid out here yet.
+    /// Loads a video for the video-priced offers and deals the cards at their current prices; back from the Store
+    /// (oldData) the cards stay as they were.
     /// </summary>
     protected override void ScreenActivation() {
         Singleton<AdsController>.Instance.RequestVideo();
+        if (Singleton<UiManager>.Instance.oldData) {
+            Singleton<UiManager>.Instance.oldData = false;
+            return;
+        }
+        UiSub[] subs = { subDoubleCoins, subEmpBomb, subFlash, subFreeMoney };
+        for (int i = 0; i < subs.Length; i++) {
+            subs[i].Activate(0f, true);
+            subs[i].Show(i * 0.1f);
+        }
+        ActivateSale();
+    }
+
+    /// <summary>
+    /// The first character not bought yet goes on sale: at the visit that reaches its bigSaleCheckpoint for the first
+    /// time at its big percent, else at its small one; no card at 0 %.
+    /// </summary>
+    void ActivateSale() {
+        characterSale.gameObject.SetActive(false);
+        SL_Characters[] characters = Singleton<GameSettings>.Instance.data.characters;
+        int i = System.Array.FindIndex(characters, c => c.bought != 1);
+        if (i < 0) return;
+        CharacterPreferences.CharacterSettings settings = Singleton<CharacterPreferences>.Instance.characterSettings[i];
+        bool big = ++characters[i].checkpointCounter >= settings.bigSaleCheckpoint && !characters[i].bigSaleShowed;
+        characters[i].bigSaleShowed |= big;
+        int percent = big ? settings.bigSalePercent : settings.smallSalePercent;
+        if (percent > 0) {
+            characterSale.ActivateWithSale(i, percent);
+            characterSale.Show(0.4f);
+        }
     }
 
     protected override void ScreenDeactivation() {
