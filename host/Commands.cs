@@ -50,8 +50,10 @@ public static class Commands {
         return c;
     }
 
-    /// <summary>A tap reaches a UI object only with its canvas's raycaster on and no CanvasGroup above it blocking.</summary>
+    /// <summary>A tap reaches a UI object only with its canvas's raycaster on and no CanvasGroup above it blocking,
+    /// and an offer card's handler only while its button is interactable.</summary>
     static bool Reachable(Component c) {
+        if (c is UiSub sub && !sub.button.interactable) return false;
         for (var t = c.transform; t != null; t = t.parent) {
             if (t.GetComponents<Component>().OfType<CanvasGroup>().Any(g => !g.blocksRaycasts)) return false;
             var r = t.GetComponents<Component>().OfType<GraphicRaycaster>().FirstOrDefault();

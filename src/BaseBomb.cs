@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A bomb on a ground tile. While the run is on its timer runs down and it beeps; standing on it defuses it, and
-/// when the timer runs out it explodes and the run ends (the tutorial's bomb starts the tutorial over).
+/// when the timer runs out it explodes and the run ends (the tutorial's bomb starts the tutorial over), unless it
+/// malfunctions (the BombMalfunction power-up).
 /// </summary>
 public class BaseBomb : MonoBehaviour {
     /// <summary>
@@ -60,7 +61,8 @@ public class BaseBomb : MonoBehaviour {
         if (disabled > 0f) {
             if ((disabled -= Time.deltaTime) <= 0f) beep.Play();
         } else if ((time -= Time.deltaTime) <= 0f && !Singleton<GameSettings>.Instance.bombNotExploding) {
-            Explode();
+            if (Random.value < Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.BombMalfunction)) Malfunction();
+            else Explode();
             return;
         }
         timerUi.GetComponent<Text>().text = Mathf.CeilToInt(time).ToString();
@@ -136,6 +138,17 @@ public class BaseBomb : MonoBehaviour {
         if (timerUi == null) return;
         Singleton<UiObjectPoolManager>.Instance.bombTimerPool.Release(timerUi);
         timerUi = null;
+    }
+
+    /// <summary>
+    /// Timer out, at the chance of the BombMalfunction power-up: no explosion; the bomb stops beeping and leaves the
+    /// level without counting as defused, so the gates open as when the level's last bomb is defused.
+    /// </summary>
+    void Malfunction() {
+        Debug.Log("Bomb malfunction");
+        StopDefusing();
+        BombManager.Instance.bombList.Remove(this);
+        Release();
     }
 
     /// <summary>

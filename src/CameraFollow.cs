@@ -96,7 +96,7 @@ public class CameraFollow : Singleton<CameraFollow> {
 					shouldPos = Vector3.Lerp (m_transform.position, new Vector3 (followedPosition.x, followedPosition.y, followedPosition.z), Time.deltaTime * cameraSpeed);
 				}else if(followToCenter){
 					shouldPos = Vector3.Lerp (m_transform.position, new Vector3 (player_position.x, player_position.y, player_position.z), Time.deltaTime * cameraSpeed);
-				}else if(player_position.x < -6.5f){
+				}else if(player_position.x < -5.5f){
 					// Portrait uses wider limits and a larger z offset than landscape.
 					shouldPos = Vector3.Lerp (m_transform.position, new Vector3 (-5, player_position.y, player_position.z+2), Time.deltaTime * cameraSpeed);
 				}else if(player_position.x > 5.5f){

@@ -69,15 +69,14 @@ public class DatabaseHandler : Singleton<DatabaseHandler> {
     }
 
     /// <summary>
-    /// Asks the server for a new nickname; on OK it is stored in the save before the callback runs.
+    /// Asks the server for a new nickname; on OK it is stored in the save before the callback runs. A request
+    /// that fails answers Failed.
     /// </summary>
     public IEnumerator IE_RequestChangePlayername(string name, Action<NicknameStatus> callback) {
         UnityWebRequest request = Post("player/name", new { id = data.playerID, secret = data.playerSecret, name });
         yield return request.SendWebRequest();
         JObject answer = Answer(request);
-        if (answer == null) yield break;
-
-        string status = (string)answer["status"];
+        string status = answer == null ? null : (string)answer["status"];
         if (status == "OK") data.playerName = (string)answer["name"];
         callback(status == "OK" ? NicknameStatus.OK : status == "NotValid" ? NicknameStatus.NotValid : NicknameStatus.Failed);
     }

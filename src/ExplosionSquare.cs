@@ -37,18 +37,11 @@ public class ExplosionSquare : MonoBehaviour {
                     Singleton <GameMaster>.Instance.player.SetInjure(Bounce.Direction.DOWN, InjureType.explosion, false);
                 }
 
-                // Child lookups are cached on first use and reused for later explosions of this
-                // tile.
-                if (burntGroundObjest == null)
-                {
-                    burntGroundObjest = go.transform.FindChild("BurntGround").gameObject;
-                }
+                // The decal and light are looked up on this explosion's own pooled object.
+                burntGroundObjest = go.transform.FindChild("BurntGround").gameObject;
                 burntGroundObjest.SetActive(showDecals);
 
-                if (lightObject == null)
-                {
-                    lightObject = go.transform.FindChild("Light").gameObject;
-                }
+                lightObject = go.transform.FindChild("Light").gameObject;
                 lightObject.SetActive(showLight);
                     
                 // timeToImpact is zero or below here, so the explosion returns to its pool about

@@ -33,16 +33,16 @@ public static class Functions {
     }
 
     /// <summary>
-    /// Would open the game's store page; there is no store here, so it says so.
+    /// Opens the game's page in the Android store.
     /// </summary>
     public static void RateGame() {
-        Debug.Log("RateGame: open store page of " + Application.bundleIdentifier);
+        Application.OpenURL("market://details?id=" + Application.bundleIdentifier);
     }
 
     /// <summary>
-    /// Would ask the OS for permission to show notifications; there is no OS prompt here.
+    /// Asks the OS, through the notification plugin, for permission to show local notifications.
     /// </summary>
     public static void RegisterForNotifications() {
-        Debug.Log("RegisterForNotifications: ask permission for local notifications");
+        Notifications.RequestPermission();
     }
 }

@@ -142,9 +142,8 @@ public class GameMaster : Singleton<GameMaster>
         
         BombManager.Instance.SortBombsUi();
 
-        // Random.Range with ints excludes the upper bound, so rand is 0 to 3 and the branches for
-        // 4 and 5 are never reached.
-        var rand = Random.Range(0, 4);
+        // Random.Range with ints excludes the upper bound, so rand is 0 to 5.
+        var rand = Random.Range(0, 6);
 
         if(rand == 0) {
             AudioManager.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.ReadyForAction);
@@ -423,9 +422,6 @@ public class GameMaster : Singleton<GameMaster>
 	{
         money += value;
         totalMoney += value;
-        
-        // collect coins/money
-        QuestManager.Instance.IncreaseValue(Quest.Type.SaveOrBuyMoney, value);
     }
 
 	public void AddDefusedBomb(int value = 1)

@@ -61,13 +61,13 @@ public class GameSettings : Singleton<GameSettings> {
     }
 
     /// <summary>
-    /// Runs the pause path first. The promotion screen then stores its power-ups and saves a second
-    /// time, so that the stored power-ups are included in the save.
+    /// Runs the pause path first. The promotion screen (or the Store opened from it) then stores its
+    /// power-ups and saves a second time, so that the stored power-ups are included in the save.
     /// </summary>
     void OnApplicationQuit() {
         OnApplicationPause(true);
         Debug.Log("QUIT");
-        if (UiManager.Instance.currentScreen == UiManager.Screens.Promotion) {
+        if (UiManager.Instance.currentScreen == UiManager.Screens.Promotion || UiManager.Instance.currentScreen == UiManager.Screens.Store && UiManager.Instance.previousScreen == UiManager.Screens.Promotion) {
             UiManager.Instance.screenPromotion.StorePowerUps();
             SaveAll();
         }
@@ -304,9 +304,8 @@ public class GameSettings : Singleton<GameSettings> {
     }
 
     public int GetActualTimeInSeconds() {
-        // The epoch is converted to local time but subtracted from UTC. The result is shifted by
-        // the device's UTC offset, for example by -3600 seconds at UTC+1.
-        return (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds;
+        // Seconds since the Unix epoch, both sides in UTC.
+        return (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
     }
 
     /// <summary>

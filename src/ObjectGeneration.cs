@@ -124,8 +124,6 @@ public class ObjectGeneration : MonoBehaviour
     
 	void CreateObject(float playOnStartDelay)
 	{
-		// The index picked here only decides pool use and the null check; the instantiate branch
-		// below picks its own random prefab.
 		int carId = Random.Range(0, prefab.Count);
 		if (prefab[carId] == null)
 		{
@@ -159,7 +157,7 @@ public class ObjectGeneration : MonoBehaviour
 
 		if (prefab[carId] != null && !usePool)
 		{
-			ggo = Instantiate(prefab[Random.Range(0, prefab.Count)]) as GameObject;
+			ggo = Instantiate(prefab[carId]) as GameObject;
 			ggo.transform.SetParent(transform);
 			ggo.transform.position = this.transform.position;
 

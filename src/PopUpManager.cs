@@ -44,14 +44,16 @@ public class PopUpManager : Singleton<PopUpManager>
 		}
 	}
 
-	public void ClosePopUp()
+	public void ClosePopUp(bool answeredYes = false)
 	{
 		if (currentPopUp != null) {
 			currentPopUp.GetComponent<UiPopUp>().Close();
 		}
         
-        // Closing by any path other than the Yes buttons is logged as "No" for the current pop-up;
-        // popupState is reset so a second close doesn't log again.
+        // Closing by any path other than the Yes buttons (they pass true) is logged as "No" for the
+        // current pop-up; popupState is reset so a second close doesn't log again.
+        if (answeredYes)
+            popupState = Type.None;
         if (popupState.Equals(Type.Notification))
             Analytics.Instance.logPopupEvent("Notification-No");
         else if (popupState.Equals(Type.RateUs))

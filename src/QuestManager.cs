@@ -87,6 +87,7 @@ public class QuestManager : Singleton<QuestManager>
 				if (!flag)
 				{
 					quest2.IsActive = true;
+					flag = true;
 				}
 				Debug.Log("quest unlocked!");
 			}
@@ -322,9 +323,8 @@ public class QuestManager : Singleton<QuestManager>
 		{
 			if (!quest2.IsCompleted && !quest2.IsActive && !flag2 && quest2.unlockTime == 0L)
 			{
-				// No active flag is set inside the loop, so every completed-free quest with
-				// unlockTime 0 can become active in one pass.
 				quest2.IsActive = true;
+				flag2 = true;
 			}
 			if (!quest2.IsCompleted)
 			{
@@ -340,11 +340,11 @@ public class QuestManager : Singleton<QuestManager>
 		{
 			Debug.Log("konec");
 			quests[5].IsActive = true;
-			SetValue(quests[5].GetType(), 0);
 			for (int i = 5; i < quests.Count; i++)
 			{
 				quests[i].IsCompleted = false;
 			}
+			SetValue(quests[5].GetType(), 0);
 		}
 		return null;
 	}

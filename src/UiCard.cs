@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the UI cards that animate in: BaseInit puts the card's tweens back at their (hidden)
-/// start, Show plays them forward after a delay of real time, so cards can appear one by one.
+/// start, Show brings the card back and plays them forward after a delay of real time, so cards can appear one by one.
 /// </summary>
 public class UiCard : MonoBehaviour {
 
@@ -18,6 +18,7 @@ public class UiCard : MonoBehaviour {
     }
 
     public void Show(float delay) {
+        gameObject.SetActive(true);
         showDelay = delay;
     }
 

@@ -39,9 +39,7 @@ public class UiFuseSocket : MonoBehaviour, IDropHandler {
             isOccupied = false;
         }
            
-		// This uses the parameter, so the shown colour is the real one even when blinded;
-		// colorBlind is kept only in the field.
-		bodyImage.color = color;
+		bodyImage.color = this.color;
 		this.letter = letter;
 		letterText.text = letter;
 		this.colorIndex = colorIndex;

@@ -376,11 +376,11 @@ public class UiManager : Singleton<UiManager> {
 				break;
 
 			case Screens.Promotion:
-				screenPromotion.Deactivate();
 				if (screen == Screens.Store)
 				{
 					oldData = true;
 				}
+				screenPromotion.Deactivate();
 				break;
 
 			case Screens.Debug:

@@ -4,9 +4,9 @@ public class UiPopUpNotification : UiPopUp
 {
     public void ExecuteYes()
 	{
-        // Logged before ClosePopUp, which would otherwise log this as a "No".
+        // ClosePopUp is told it was a Yes, so it logs no "No" for this pop-up.
         Analytics.Instance.logPopupEvent("Notification-Yes");
         Functions.RegisterForNotifications();
-        Singleton<PopUpManager>.Instance.ClosePopUp();
+        Singleton<PopUpManager>.Instance.ClosePopUp(true);
 	}
 }

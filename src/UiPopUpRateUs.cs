@@ -4,9 +4,9 @@ public class UiPopUpRateUs : UiPopUp
 {
 	public void ExecuteRateUs()
     { 
-         // Logged before ClosePopUp so the "No" branch doesn't fire for this pop-up.
+         // ClosePopUp is told it was a Yes, so it logs no "No" for this pop-up.
          Analytics.Instance.logPopupEvent("RateUs-Yes");
          Functions.RateGame();
-		 Singleton<PopUpManager>.Instance.ClosePopUp();
+		 Singleton<PopUpManager>.Instance.ClosePopUp(true);
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Headquarters screen between two segments of a run: offer cards (double the segment's coins, an EMP, a flash
-/// grenade, free money, the next character on sale); Continue (also Back and Space) starts the next segment.
+/// grenade, free money, a heart back, the next character on sale); Continue (also Back and Space) starts the next segment.
 /// </summary>
 public class UiScreenHQ : UiScreen {
     /// <summary>
@@ -18,6 +18,7 @@ public class UiScreenHQ : UiScreen {
     public UiSubEmpBomb subEmpBomb;
     public UiSubFlash subFlash;
     public UiFreeMoney subFreeMoney;
+    public UiSubHeal subHeal;
     public UiCharacterItem characterSale;
 
     /// <summary>
@@ -30,7 +31,7 @@ public class UiScreenHQ : UiScreen {
             Singleton<UiManager>.Instance.oldData = false;
             return;
         }
-        UiSub[] subs = { subDoubleCoins, subEmpBomb, subFlash, subFreeMoney };
+        UiSub[] subs = { subDoubleCoins, subEmpBomb, subFlash, subFreeMoney, subHeal };
         for (int i = 0; i < subs.Length; i++) {
             subs[i].Activate(0f, true);
             subs[i].Show(i * 0.1f);

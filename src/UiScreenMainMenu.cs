@@ -83,20 +83,9 @@ public class UiScreenMainMenu : UiScreen
 			}
 		}
 
-		// shouldShowCharacterTutorial is read before the loop below updates it, so this uses the
-		// value from an earlier activation. It fires only after the tutorial is done and when
-		// arriving from Promotion or Aftermatch.
-		if (shouldShowCharacterTutorial && Singleton<TutorialManager>.Instance.state == TutorialManager.State.Done)
-		{
-			if (Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Promotion || Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Aftermatch)
-			{
-				Singleton<UiManager>.Instance.tutorial.Show(TutorialManager.State.SwitchToCharacters);
-			}
-		}
-
 		// Counts characters in the Unlocked state for the badge. The tutorial flag is set when one
-		// is not yet notified and affordable in its own currency. The flag is cleared only in
-		// ExecuteButtonCharacters.
+		// is not yet notified and affordable in its own currency now.
+		shouldShowCharacterTutorial = false;
 		int newCharactersToUnlock = 0;
 		for (int i = 0; i < Singleton<CharacterPreferences>.Instance.characterSettings.Count; i++)
 		{
@@ -118,6 +107,15 @@ public class UiScreenMainMenu : UiScreen
 						shouldShowCharacterTutorial = true;
 					}
 				}
+			}
+		}
+		// The hint fires only after the tutorial is done and when arriving from Promotion or
+		// Aftermatch.
+		if (shouldShowCharacterTutorial && Singleton<TutorialManager>.Instance.state == TutorialManager.State.Done)
+		{
+			if (Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Promotion || Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Aftermatch)
+			{
+				Singleton<UiManager>.Instance.tutorial.Show(TutorialManager.State.SwitchToCharacters);
 			}
 		}
 		if (newCharactersToUnlock > 0)

@@ -117,9 +117,10 @@ public class UiScreenPromotion : UiScreen
 
     protected override void ScreenDeactivation()
     {
-        // Whatever is still unbought is queued for the storage screen every time this screen is
-        // left.
-        StorePowerUps();
+        // Whatever is still unbought is queued for the storage screen when this screen is left,
+        // except for a trip to the Store (oldData), which comes back to the same cards.
+        if (!Singleton<UiManager>.Instance.oldData)
+            StorePowerUps();
         for (int index = 0; index < subPowerUps.Length; ++index)
         {
             subPowerUps[index].PairBoxAlpha(GetComponent<CanvasGroup>());
@@ -146,6 +147,7 @@ public class UiScreenPromotion : UiScreen
         }
         else if (Singleton<TutorialManager>.Instance.state == TutorialManager.State.Promotion)
         {
+            Singleton<TutorialManager>.Instance.Deactivate();
             Singleton<UiManager>.Instance.SwitchToScreen(UiManager.Screens.Game, 0.3f);
             Singleton<GameMaster>.Instance.NextGame();
         }

@@ -14,6 +14,8 @@ public static class Notifications {
 
     public static int NotificationUID() => ++lastUID;
 
+    public static void RequestPermission() => Debug.Log("Notifications: ask permission to notify");
+
     public static void ScheduleLocalNotificationAndroid(int id, long delay, string title, string message, Color32 bgColor, bool sound, bool vibrate, bool lights, string bigIcon) {
         Debug.Log("Notifications: #" + id + " in " + delay + ": " + title + " - " + message);
         scheduled.Add((id, delay, title, message));

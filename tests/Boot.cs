@@ -24,6 +24,7 @@ public static class Boot {
         // A new app: Purchaser's static store connection outlives Engine.Reset but not a real app.
         foreach (var f in new[] { "m_StoreController", "m_StoreExtensionProvider" })
             typeof(CompleteProject.Purchaser).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Engine.Reset();
         Scenes.Register();
         SceneManager.LoadScene(scene);

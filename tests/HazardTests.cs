@@ -203,21 +203,50 @@ public class HazardTests {
         Assert.Equal((2, 1, 0), ((int)Boot.Data.characterEquipped, (int)Boot.Data.characters[2].bought, (int)Boot.Data.coins));
         Assert.Equal(2, GM.health);   // its hearts
         Assert.True(UM.screenHQ.previousUsedCharacterSale);
+        Assert.False(sale.saleText.gameObject.activeInHierarchy);
+    }
+
+    [Fact] // E7: a heart back, capped at the character's hearts; too few coins open the Store
+    public void AHeartIsBoughtBackUpToTheCharactersHeartsAndTooFewCoinsOpenTheStore() {
+        ToHQ();
+        GM.RemoveArmor(1, DeathType.car);
+        Boot.Data.coins = 100;
+        Boot.Run("tap UiSubHeal.ExecuteBuyButton");
+        Assert.Equal((3, 0, 1), (GM.health, (int)Boot.Data.coins, HQ.healIndex));
+        Assert.Contains("tap blocked", Boot.Run("tap UiSubHeal.ExecuteBuyButton"));
+        NextVisit();
+        Boot.Data.coins = 200;
+        Boot.Run("tap UiSubHeal.ExecuteBuyButton");
+        Assert.Equal((3, 0, 1), (GM.health, (int)Boot.Data.coins, HQ.healIndex));
+        NextVisit();
+        Boot.Run("tap UiSubHeal.ExecuteBuyButton", "wait 1");
+        Assert.Equal(AudioManager.Instance.sounds[(int)AudioManager.SoundType.Wrong].audioClip, AudioManager.Instance.soundAudioSource.lastOneShot);
+        Assert.Equal(UiManager.Screens.Store, Boot.Screen);
+    }
+
+    [Fact] // C17: BombMalfunction at its chance
+    public void AMalfunctioningBombLeavesUncountedAndTheGateOpens() {
+        Play(AllGround, NoWater);
+        PowerUpManager.Instance.LevelUp(PowerUp.BombMalfunction);
+        PowerUpManager.Instance.BombMalfunctionSettings[1].value = 1f;   // a sure malfunction
+        Bomb.time = 0.1f;
+        Assert.Contains("Bomb malfunction", Boot.Run("wait 1"));
+        Assert.Empty(BombManager.Instance.bombList);
+        Assert.Equal((0, false), (GM.totalDefusedBombs, GM.isGameEnded));
+        Assert.True(UM.screenGame.gateTimer.activeSelf);
     }
 
     [Fact] // W2
     public void WithNoVideoAVideoOfferShowsAndChargesItsOfflinePrice() {
         ToHQ(7);
-        Fyber.RewardedVideo.IsAvailable = false;
-        Boot.Run("wait 0.5");
+        Boot.Run("net off");
         var coins = UM.screenHQ.subDoubleCoins;
         Assert.True(coins.isOfflineCurrency && coins.buyButtonMoney.activeSelf && !coins.buyButtonVideo.activeSelf);
         Assert.Equal(("1", "100"), (Price(coins.buyButtonMoney), Price(UM.screenHQ.subFreeMoney.buyButtonCoins)));
         int money = Boot.Data.money;
         Boot.Run("tap UiSubDoubleCoins.ExecuteBuyButton");
         Assert.Equal((money - 1, 14), ((int)Boot.Data.money, (int)Boot.Data.coins));
-        Fyber.RewardedVideo.IsAvailable = true;
-        Boot.Run("wait 0.5");
+        Boot.Run("net on");
         Assert.False(UM.screenHQ.subFreeMoney.isOfflineCurrency);
     }
 

@@ -38,7 +38,7 @@ public class MenuTests {
         Assert.False(UM.screenPromotion.continueButtonFader.GetComponent<CanvasGroup>().blocksRaycasts);
     }
 
-    [Fact] // G2, and a short balance
+    [Fact] // G2, and a short balance; G1, G4, A5: a Store trip stores nothing, the cards come back, a quit there stores
     public void TakingARewardRaisesItsPowerUpAndRepricesTheRest() {
         Boot.ToMainMenu();
         Promote();
@@ -53,6 +53,16 @@ public class MenuTests {
         Assert.Equal(UiManager.Screens.Store, Boot.Screen);
         Assert.Equal(UiScreenStore.ScreenType.coins, UM.screenStore.shouldSwitchToScreen);
         Assert.False(Cards[1].isBought);
+        Assert.Empty(LootManager.Instance.rankRewards);
+        Boot.Data.coins = 50;
+        Boot.Data.money = 0;
+        Boot.Run("tap UiScreenStore.ExecuteButtonBack", "wait 2", "tap UiSubPowerUp#2.ExecuteBuyButton");
+        Assert.True(Cards[1].isBought && Cards.All(c => c.gameObject.activeSelf));
+        Boot.Run("tap UiSubPowerUp#3.ExecuteBuyButton", "wait 1");
+        Assert.Equal(UiManager.Screens.Store, Boot.Screen);
+        Assert.Empty(LootManager.Instance.rankRewards);
+        Boot.Run("quit");
+        Assert.Equal(PowerUp.BarrelSlowdown, Assert.Single(LootManager.Instance.rankRewards).powerUpType);
     }
 
     [Fact] // G3, G4
@@ -85,6 +95,7 @@ public class MenuTests {
         Assert.True(cards[0].currency == Currency.money && cards[0].price == 5);
         Boot.Run("wait 3");
         Assert.True(cards[1].chest.activeSelf && !cards[1].buyButtonMoney.activeSelf);   // one reward left for two cards
+        Assert.Contains("tap blocked", Boot.Run("tap UiSubPowerUp#2.ExecuteBuyButton"));
         Boot.Run("tap UiSubPowerUp#1.ExecuteBuyButton");
         Assert.Equal(5, (int)Boot.Data.money);
         Assert.Equal(1, Level(PowerUp.Magnet));
@@ -201,14 +212,27 @@ public class MenuTests {
         Assert.Equal("Grenadier spotter", UM.screenQuests.questCards[1].questName.text);
     }
 
+    [Fact] // QuestManager: a skip or timed unlocks in one frame make at most one quest active
+    public void AtMostOneQuestBecomesActive() {
+        Boot.ToMainMenu();
+        foreach (var q in QM.quests) { q.IsActive = false; q.unlockTime = 0; }
+        QM.SetNextQuest();
+        Assert.Single(QM.quests, q => q.IsActive);
+        foreach (var q in QM.quests) { q.IsActive = false; q.unlockTime = QM.ToUnixTime(DateTime.UtcNow) - 1; }
+        QM.Update();
+        Assert.Single(QM.quests, q => q.IsActive);
+    }
+
     [Fact] // QuestManager repeat cycle
     public void WhenEveryQuestIsDoneTheQuestsFromTheSixthReopen() {
         Boot.ToMainMenu();
         foreach (var q in QM.quests) { q.IsCompleted = true; q.IsActive = false; }
         QM.quests[8].IsCompleted = false;
         QM.quests[8].IsActive = true;
+        Boot.Data.stats.metGrenadiers = 2;
         QM.SkipQuest();
         Assert.True(QM.quests[5].IsActive);
+        Assert.Equal(0, (int)Boot.Data.stats.metGrenadiers);
         Assert.All(QM.quests.Skip(5), q => Assert.False(q.IsCompleted));
         Assert.All(QM.quests.Take(5), q => Assert.True(q.IsCompleted));
     }
@@ -271,11 +295,13 @@ public class MenuTests {
         Assert.True(PopUpManager.Instance.isAnyPopUpVisible);
         log = Boot.Run("tap UiPopUpRateUs.ExecuteRateUs", "wait 1");
         Assert.Contains("popup RateUs-Yes", log);
-        Assert.Contains("RateGame", log);
+        Assert.Contains("open market://details?id=", log);
+        Assert.DoesNotContain("RateUs-No", log);
         Assert.False(PopUpManager.Instance.isAnyPopUpVisible);
         log = Boot.Run("key U", "tap UiPopUpNotification.ExecuteYes", "wait 1");
         Assert.Contains("popup Notification-Yes", log);
-        Assert.Contains("RegisterForNotifications", log);
+        Assert.Contains("Notifications: ask permission", log);
+        Assert.DoesNotContain("Notification-No", log);
         Assert.Null(UnityEngine.Object.FindObjectOfType<UiPopUp>());
     }
 
@@ -288,6 +314,8 @@ public class MenuTests {
         Assert.All(Cards, c => Assert.Equal(UM.tutorial.tutorialPromotion.transform, c.transform.parent));
         Boot.Run("tap UiSubPowerUp#1.ExecuteBuyButton", "tap UiScreenPromotion.ExecuteButtonContinue", "wait 1");
         Assert.Equal(UiManager.Screens.Game, Boot.Screen);
+        Assert.Equal(TutorialManager.State.Promotion, TutorialManager.Instance.state);
+        Assert.All(Cards, c => Assert.NotEqual(UM.tutorial.tutorialPromotion.transform, c.transform.parent));
     }
 
     [Fact] // T6, T7

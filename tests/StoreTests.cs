@@ -184,6 +184,13 @@ public class StoreTests {
         Assert.Equal(("NICKNAME ALREADY TAKEN", mine), (UM.screenNotificationText.text, Profile.profileInputField.text));
         Boot.Run("text UiScreenProfile.profileInputField bad name!");
         Assert.Equal(("CHARACTERS NOT ALLOWED", mine), (UM.screenNotificationText.text, Boot.Data.playerName));
+        string url = DatabaseHandler.Instance.serverUrl;
+        DatabaseHandler.Instance.serverUrl = "http://127.0.0.1:1/";   // unreachable: the request fails
+        try { Boot.Run("text UiScreenProfile.profileInputField Unreached1"); } finally { DatabaseHandler.Instance.serverUrl = url; }
+        Assert.Equal("NICKNAME ALREADY TAKEN", UM.screenNotificationText.text);
+        string name = "N" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Boot.Run("text UiScreenProfile.profileInputField " + name);
+        Assert.Equal(name, Boot.Data.playerName);
     }
 
     [Fact] // P5, P6, P7
@@ -194,6 +201,8 @@ public class StoreTests {
         Assert.Contains("PlayGames: ShowLeaderboardUI LEADERBOARD_ID", log);
         Boot.Run("tap UiScreenProfile.ExecuteButtonGoogle");
         Assert.Equal(("Login", false), (Profile.googleText.text, SocialManager.Instance.isSignedIn));
+        SocialManager.Instance.ReportScoreProgress(777);
+        Assert.NotEqual(777, PlayGamesPlatform.Instance.scores.GetValueOrDefault("LEADERBOARD_ID"));
         log = Boot.Run("tap UiScreenProfile.ExecuteButtonAchievements");
         Assert.DoesNotContain("ShowAchievementsUI", log);
         Assert.Equal(("Logout", true), (Profile.googleText.text, SocialManager.Instance.isSignedIn));

@@ -231,9 +231,9 @@ namespace CompleteProject
                     IPurchaseReceipt[] result = validator.Validate(args.purchasedProduct.receipt);
                     Debug.Log("Receipt is valid. Contents:");
 
-                    // An Apple receipt can hold several products, and the loop grants the matched
-                    // product once per receipt entry in the result.
-                    foreach (IPurchaseReceipt productReceipt in result)
+                    // An Apple receipt can hold several products; the matched product is granted
+                    // once for the purchase, whatever the number of receipt entries.
+                    if (result.Length > 0)
                     {
                         foreach (var p in iapList)
                         {

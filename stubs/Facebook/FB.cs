@@ -23,9 +23,10 @@ namespace Facebook.Unity {
             public string Error { get; set; }
         }
 
-        /// <summary>Who the stand-in user is and whom they know; tests may set these before Login.</summary>
-        public static string StandInUserId = "100001";
-        public static List<string> StandInFriendIds = new List<string>();
+        /// <summary>Who the stand-in user is and whom they know: given at start in FB_USER_ID and FB_FRIEND_IDS (comma-separated
+        /// ids); tests may set these before Login.</summary>
+        public static string StandInUserId = System.Environment.GetEnvironmentVariable("FB_USER_ID") ?? "100001";
+        public static List<string> StandInFriendIds = new List<string>((System.Environment.GetEnvironmentVariable("FB_FRIEND_IDS") ?? "").Split(',', System.StringSplitOptions.RemoveEmptyEntries));
 
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 

@@ -1,4 +1,5 @@
-// Stands in for Google Play Games (GooglePlayGames + .BasicApi): sign-in goes through Social.localUser; reports are kept and answered true.
+// Stands in for Google Play Games (GooglePlayGames + .BasicApi): sign-in goes through Social.localUser; while signed in reports are
+// kept and answered true, while signed out they are answered false.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,20 +31,23 @@ namespace GooglePlayGames {
             return Instance ??= new PlayGamesPlatform();
         }
 
-        public void SignOut() => Debug.Log("PlayGames: SignOut");
+        public void SignOut() {
+            Debug.Log("PlayGames: SignOut");
+            Social.SignOut();
+        }
         public void ShowLeaderboardUI(string leaderboardId) => Debug.Log("PlayGames: ShowLeaderboardUI " + leaderboardId);
         public void ShowAchievementsUI() => Debug.Log("PlayGames: ShowAchievementsUI");
 
         public void ReportProgress(string achievementId, double progress, Action<bool> callback) {
             Debug.Log("PlayGames: ReportProgress " + achievementId + " " + progress);
-            achievements[achievementId] = progress;
-            callback?.Invoke(true);
+            if (Social.localUser.authenticated) achievements[achievementId] = progress;
+            callback?.Invoke(Social.localUser.authenticated);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback) {
             Debug.Log("PlayGames: ReportScore " + score + " on " + board);
-            scores[board] = score;
-            callback?.Invoke(true);
+            if (Social.localUser.authenticated) scores[board] = score;
+            callback?.Invoke(Social.localUser.authenticated);
         }
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine {
         /// <summary>Settable by the host (command "net on|off"); online unless told otherwise.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit() => Engine.QuitRequested = true;
+        public static void OpenURL(string url) => Console.WriteLine("Application: open " + url);
     }
 
     public static class Screen {

@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.Social, SocialPlatforms.ILocalUser and GameCenter.GameCenterPlatform: a user who signs in at once.
+// Stands in for UnityEngine.Social, SocialPlatforms.ILocalUser and GameCenter.GameCenterPlatform: a user who signs in at once
+// and stays signed in until the Play Games stand-in signs them out.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -6,8 +7,10 @@ namespace UnityEngine {
     public static class Social {
         public static ILocalUser localUser { get; } = new LocalUser();
 
+        internal static void SignOut() => ((LocalUser)localUser).authenticated = false;
+
         class LocalUser : ILocalUser {
-            public bool authenticated { get; private set; }
+            public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback) {
                 Debug.Log("Social: Authenticate");
                 authenticated = true;
