@@ -303,7 +303,7 @@ public class QuestManager : Singleton<QuestManager>
 	}
 
 	/// <summary>
-	/// Starts the unlock timer for one locked quest, activates free quests only if none is active,
+	/// Starts the unlock timer for one locked quest, activates one free quest only if none is active,
 	/// and clears progress stats. Always returns null.
 	/// </summary>
 	public Quest SetNextQuest()

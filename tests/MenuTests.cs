@@ -151,6 +151,18 @@ public class MenuTests {
         Assert.Equal((39, 1), ((int)Boot.Data.money, (int)Boot.Data.characterEquipped));
     }
 
+    [Fact] // I3: back from a run, the hint points at an affordable new character on that visit
+    public void TheCharacterHintShowsOnTheVisitItIsDue() {
+        Boot.ToMainMenu();
+        Boot.Data.rank = 2;
+        Boot.Data.characters[1].bought = 1;   // the third character is unlocked, and affordable
+        Boot.Data.coins = 1000;
+        UM.SwitchToScreen(UiManager.Screens.Aftermatch);
+        Boot.Run("wait 1", "tap UiScreenAftermatch.ExecuteButtonContinue", "wait 1");
+        Assert.Equal(UiManager.Screens.MainMenu, Boot.Screen);
+        Assert.Equal(UM.tutorial.tutorialSwitchToCharacters.transform, UM.screenMainMenu.buttonCharacters.parent);
+    }
+
     [Fact] // CharacterPreferences.State
     public void CharacterStateFollowsRankAndPurchases() {
         Boot.ToMainMenu();

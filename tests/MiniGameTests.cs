@@ -79,6 +79,9 @@ public class MiniGameTests {
     [Fact]
     public void RightFusePlugsWrongFuseFailsAllPluggedSucceeds() {
         var bomb = Open(rankCodeLock: 3);
+        var blank = ((UiMiniGameFuses)MiniGameManager.Instance.currentMiniGame).sockets.Where(s => s.blinder.activeSelf).ToList();
+        Assert.NotEmpty(blank);
+        Assert.All(blank, s => Assert.Equal(s.colorBlind, s.bodyImage.color));
         var pairs = Pairs();
         Boot.Run("wait 4.5", $"drag {Spec(pairs[0].fuses[0])} {Spec(pairs[0].socket)}");
         Assert.True(pairs[0].socket.isPlugged);
@@ -97,10 +100,12 @@ public class MiniGameTests {
         Open(rankFuses: 3, setup: () => MGCodeLockPreferences.Instance.settings[0].rewards = new[] {
             new MiniGame.Reward { type = MiniGame.RewardType.Coins, value = 30 }, new MiniGame.Reward { type = MiniGame.RewardType.Money, value = 2 },
             new MiniGame.Reward { type = MiniGame.RewardType.Time, value = 5 } });
+        QuestManager.Instance.quests[0].IsActive = false;
+        QuestManager.Instance.quests[1].IsActive = true;   // "Saver": money counts when banked, not when won
         var times = BombManager.Instance.bombList.ToDictionary(b => b, b => b.time);
         Boot.Run("wait 4.5");
         string shown = Boot.Run(Code.Append("show").ToArray());
-        Assert.Equal((30, 2), (GameMaster.Instance.coins, GameMaster.Instance.money));
+        Assert.Equal((30, 2, 0), (GameMaster.Instance.coins, GameMaster.Instance.money, (int)Boot.Data.stats.saveOrBuyMoney));
         Assert.All(times, t => Assert.Equal(t.Value + 5, t.Key.time));
         Assert.Contains(": +30", shown); Assert.Contains(": +2", shown); Assert.Contains(": +5.0", shown);
     }
