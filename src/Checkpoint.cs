@@ -11,6 +11,7 @@ public class Checkpoint : MonoBehaviour
     public bool isTimerRunning = false;
     float timer;
     private bool isTimerWarning;
+    private bool isTimerStarted;
 
     // Use this for initialization
     void Start()
@@ -38,12 +39,13 @@ public class Checkpoint : MonoBehaviour
                     doorTween.PlayForward();
 
                     // Only a gate whose grandparent Line belongs to the current level starts the
-                    // countdown; other gates just open.
-                    if (transform.parent != null && transform.parent.parent != null && transform.parent.parent.GetComponent<Line>() != null && transform.parent.parent.GetComponent<Line>().level == GameMaster.Instance.level)
+                    // countdown, once; other gates, and a reopening gate, just open.
+                    if (!isTimerStarted && transform.parent != null && transform.parent.parent != null && transform.parent.parent.GetComponent<Line>() != null && transform.parent.parent.GetComponent<Line>().level == GameMaster.Instance.level)
                     {
                         GameMaster.Instance.ActivateCheckpointTimer(this);
                         UiManager.Instance.screenGame.ActivateGateTimer(new Vector3(transform.position.x + 0.2f, transform.position.y, transform.position.z));
                         isTimerRunning = true;
+                        isTimerStarted = true;
                         timer = GroundGeneration.Instance.CalculateTimeToCheckpoint();
                     }
                 }

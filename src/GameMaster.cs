@@ -199,6 +199,8 @@ public class GameMaster : Singleton<GameMaster>
         EndGame();
     }
     
+    private IEnumerator leaderboardUpdate;
+
     private IEnumerator IE_EndGame() {
         yield return new WaitForSeconds(0.5f);
 
@@ -264,10 +266,11 @@ public class GameMaster : Singleton<GameMaster>
         UiManager.Instance.screenGame.DeactivateFriendArrow();
 
         // update leaderboards
-        StopCoroutine (DatabaseHandler.Instance.IE_RequestUpdateLeaderboard(GameSettings.Instance.data.highscore));
-		// StopCoroutine is given a new enumerator instance, so it does not stop a request already
-		// running; two updates may overlap.
-		StartCoroutine (DatabaseHandler.Instance.IE_RequestUpdateLeaderboard (GameSettings.Instance.data.highscore));
+        // The update still running from an earlier end is stopped, so two updates never overlap.
+        if (leaderboardUpdate != null)
+            StopCoroutine (leaderboardUpdate);
+		leaderboardUpdate = DatabaseHandler.Instance.IE_RequestUpdateLeaderboard (GameSettings.Instance.data.highscore);
+		StartCoroutine (leaderboardUpdate);
 
         // ---------- aftermath screen: reset camera to player and zoom back ----------
         yield return new WaitForSeconds(1f);

@@ -223,8 +223,8 @@ public class Grenadier : BaseUnit
                 return;
             }
             Singleton <ExplosionManager>.Instance.GenerateBombToPosition(bomPos);
-            // Records the player's raw position; Update compares it by grid cell.
-            grenades.Add(new GrenadeItem(playerTransform.position));
+            // Records the bombed tile; Update compares it by grid cell.
+            grenades.Add(new GrenadeItem(bomPos));
             currentShells--;
             
             // Reload is triggered at zero; ReloadCompleteEvent refills the clip when that

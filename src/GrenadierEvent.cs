@@ -19,7 +19,13 @@ public class GrenadierEvent : MonoBehaviour {
 
     public void ShootEvent()
     {
+        int shells                  = g.currentShells;
         g.ShootEvent();
+        // No line when no grenade was thrown (paused, stunned, or a water or bridge tile).
+        if (g.currentShells == shells)
+        {
+            return;
+        }
         // Each throw has a 1 in 10 chance for each of three character lines, so 30% in all.
         int voice                   = UnityEngine.Random.Range(0, 10);
         if (voice == 0)

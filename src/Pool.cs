@@ -83,6 +83,7 @@ public class Pool {
 		for (int i = 0; i < usedObjects.Count; i++)
 		{
 			usedObjects[i] = false;
+			releaseObjectForTime[i] = 0f;
 			pool[i].SetActive(false);
 		}
 	}
@@ -121,6 +122,8 @@ public class Pool {
 			if (pool[i].Equals(go))
 			{
 				usedObjects[i] = false;
+				// A delayed release still pending is dropped, so it can't free the object later.
+				releaseObjectForTime[i] = 0f;
 				break;
 			}
 		}

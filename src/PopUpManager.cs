@@ -22,6 +22,7 @@ public class PopUpManager : Singleton<PopUpManager>
 
     private List<Type> popUpList;
     private Type popupState;
+    private bool isClosing;
 
 	// Use this for initialization
 	void Start ()
@@ -46,6 +47,10 @@ public class PopUpManager : Singleton<PopUpManager>
 
 	public void ClosePopUp(bool answeredYes = false)
 	{
+		// Only an open pop-up that is not closing already is closed, so one close runs at a time.
+		if (currentPopUp == null || isClosing)
+			return;
+		isClosing = true;
 		if (currentPopUp != null) {
 			currentPopUp.GetComponent<UiPopUp>().Close();
 		}
@@ -70,15 +75,16 @@ public class PopUpManager : Singleton<PopUpManager>
 	IEnumerator IE_ClosePopUp()
 	{
 		// The background only fades out when nothing is queued; otherwise it stays up for the next
-		// pop-up.
-		if(popUpList.Count==0)
+		// pop-up. Once faded out it is turned off, so a pop-up queued meanwhile shows it again.
+		bool fadeOut = popUpList.Count == 0;
+		if(fadeOut)
 		{
 			background.GetComponent<TweenAlpha>().PlayReverse();
 		}
 
 		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.7f));
 
-		if(popUpList.Count==0)
+		if(fadeOut)
 		{
 			background.SetActive(false);
 		}
@@ -88,6 +94,7 @@ public class PopUpManager : Singleton<PopUpManager>
 		currentPopUp.SetActive(false);
 		Destroy(currentPopUp);
 		currentPopUp = null;
+		isClosing = false;
 		Singleton<UiManager>.Instance.allowInputs = true;
 	}
 

@@ -22,6 +22,8 @@ public class Reward3DPlayer : MonoBehaviour
 
 	public void Hide()
 	{
+		// A show still running stops here, so it turns on no more objects.
+		StopAllCoroutines();
 		if (coinGO != null)
 		{
 			coinGO.SetActive(value: false);

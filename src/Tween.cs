@@ -186,6 +186,7 @@ public abstract class Tween : OverridableMonoBehaviour
     [ContextMenu("Stop")]
     public void Stop() {
         isRunning = false;
+        isMoving = false;
     }
 
     [ContextMenu("SetTime")]

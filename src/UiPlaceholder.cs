@@ -74,8 +74,8 @@ public class UiPlaceholder : DeviceOrientation
     {
         if (changeScale && currentObject != null)
         {
-            // The Vector2 becomes a scale with z set to 0.
-            currentObject.transform.localScale = scale;
+            // The Vector2 sets x and y; z stays 1.
+            currentObject.transform.localScale = new Vector3(scale.x, scale.y, 1f);
         }
     }
 }

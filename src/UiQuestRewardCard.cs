@@ -148,9 +148,8 @@ public class UiQuestRewardCard : MonoBehaviour
                 // again.
                 if (span.TotalSeconds > 0)
                 {
-                    // Only the Hours part of the span is shown, so waits of a day or more drop the
-                    // whole days.
-                    time.text = string.Format("{0:D}H {1:D}M {2:D}S", span.Hours, span.Minutes, span.Seconds);
+                    // Whole hours include whole days, so a wait of a day or more shows 24H and up.
+                    time.text = string.Format("{0:D}H {1:D}M {2:D}S", (int)span.TotalHours, span.Minutes, span.Seconds);
                 }
             }
         }

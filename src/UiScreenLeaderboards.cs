@@ -251,7 +251,7 @@ public class UiScreenLeaderboards : UiScreen
 			line.gameObject.SetActive(i < records.Count);
 		}
 
-		separator.SetActive(records.Count < 3);
+		separator.SetActive(records.Count > 3);
 
 		ScrollToYouScore();
 	}

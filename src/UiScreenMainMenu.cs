@@ -237,9 +237,9 @@ public class UiScreenMainMenu : UiScreen
 
 			if (diffTimeSpan.TotalSeconds > 0)
 			{
-				// Only the Hours component is shown, so whole days drop out: 1 day 2 h reads "2H".
+				// Whole hours include whole days: 1 day 2 h reads "26H".
 				// D adds no padding, e.g. "2H 5M 9S".
-				questTimer.text = string.Format("{0:D}H {1:D}M {2:D}S", diffTimeSpan.Hours, diffTimeSpan.Minutes, diffTimeSpan.Seconds);
+				questTimer.text = string.Format("{0:D}H {1:D}M {2:D}S", (int)diffTimeSpan.TotalHours, diffTimeSpan.Minutes, diffTimeSpan.Seconds);
 				questProgress.fillAmount = 0.0f;
 			}
 			else
@@ -323,8 +323,8 @@ public class UiScreenMainMenu : UiScreen
 		{
 			Singleton<TutorialManager>.Instance.Deactivate(0);
 		}
-		// Only the first Unlocked character is marked notified per visit. The flag is cleared
-		// whether or not it was set.
+		// Only the first Unlocked character not yet notified is marked per visit. The flag is
+		// cleared whether or not it was set.
 		if (shouldShowCharacterTutorial)
 		{
 			Singleton<UiManager>.Instance.tutorial.Hide(true);
@@ -332,7 +332,7 @@ public class UiScreenMainMenu : UiScreen
 			for (int i = 0; i < Singleton<CharacterPreferences>.Instance.characterSettings.Count; i++)
 			{
 				CharacterPreferences.StateType type = Singleton<CharacterPreferences>.Instance.State(i);
-				if (type == CharacterPreferences.StateType.Unlocked)
+				if (type == CharacterPreferences.StateType.Unlocked && !Singleton<GameSettings>.Instance.data.characters[i].isNotified)
 				{
 					Singleton<GameSettings>.Instance.data.characters[i].isNotified = true;
 					break;

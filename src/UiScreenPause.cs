@@ -131,10 +131,10 @@ public class UiScreenPause : UiScreen
 		{
 			TimeSpan timeDifference = Singleton<QuestManager>.Instance.FromUnixTime(waitingForQuest.unlockTime) - DateTime.UtcNow;
 
-			// Hours ignores whole days, so a wait of 1 day 2 hours shows "2H".
+			// Whole hours include whole days, so a wait of 1 day 2 hours shows "26H".
 			if (timeDifference.TotalSeconds > 0)
 			{
-				questTimer.text = string.Format("{0:D}H {1:D}M {2:D}S", timeDifference.Hours, timeDifference.Minutes, timeDifference.Seconds);
+				questTimer.text = string.Format("{0:D}H {1:D}M {2:D}S", (int)timeDifference.TotalHours, timeDifference.Minutes, timeDifference.Seconds);
 				questProgress.fillAmount = 0f;
 			}
 			else

@@ -207,9 +207,13 @@ public class UiTutorial : MonoBehaviour {
                 tutorialBuyCharacter.SetActive(false);
                 break;
         }
-        // Timer stops only once the fade finishes, so timer holds the full time shown.
-        isTimerRunning = false;
-        hiding         = false;
+        // Timer stops only once the fade finishes, so timer holds the full time shown; a step
+        // shown meanwhile (hiding is false again) keeps its timer.
+        if (hiding)
+        {
+            isTimerRunning = false;
+            hiding         = false;
+        }
     }
 
     IEnumerator IE_HideHand(float delay, GameObject handObject)

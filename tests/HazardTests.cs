@@ -272,6 +272,34 @@ public class HazardTests {
         Assert.Equal(2, g.currentShells);
     }
 
+    [Fact] // C9, C10 rules: a tile's next explosion gets its own decal and light; a pooled explosion released at once
+           // (or with all) is not turned off later by its earlier delayed release
+    public void ATilesNextExplosionIsSetUpAndAPooledOneIsNotFreedTwice() {
+        Play(AllGround, NoWater);
+        var tiles = ObjectPoolManager.Instance.explosionSquarePool;
+        var tile = tiles.Get();
+        tiles.Release(tile);
+        var blasts = ObjectPoolManager.Instance.smallBombExplosionPool;
+        GameObject[] Blasts() => ObjectPoolManager.Instance.transform.Cast<Transform>().Select(t => t.gameObject)
+            .Where(g => g.activeSelf && g.GetComponent<PlaySound>() != null).ToArray();
+        foreach (var decals in new[] { true, false }) {
+            Assert.Same(tile, tiles.Get());
+            tile.SetActive(true);
+            tile.GetComponent<ExplosionSquare>().Activate(0.1f, decals, decals);
+            Boot.Run("wait 0.5");   // the tile explodes and goes back to its pool
+        }
+        var (first, second) = (Blasts()[0], Blasts()[1]);
+        Assert.True(first.transform.FindChild("BurntGround").gameObject.activeSelf && first.transform.FindChild("Light").gameObject.activeSelf);
+        Assert.False(second.transform.FindChild("BurntGround").gameObject.activeSelf || second.transform.FindChild("Light").gameObject.activeSelf);
+        blasts.Release(first);
+        blasts.ReleaseAll();
+        var again = blasts.Get();
+        again.SetActive(true);
+        Boot.Run("wait 10");
+        Assert.True(again.activeSelf);
+        Assert.NotSame(again, blasts.Get());
+    }
+
     [Fact] // C9, C10 rules: no explosion is marked on water
     public void NoGrenadeOrAirRaidTileGoesOnWater() {
         Play("GroundGeneration.waterChance=1", AllGround);

@@ -161,6 +161,13 @@ public class MenuTests {
         Boot.Run("wait 1", "tap UiScreenAftermatch.ExecuteButtonContinue", "wait 1");
         Assert.Equal(UiManager.Screens.MainMenu, Boot.Screen);
         Assert.Equal(UM.tutorial.tutorialSwitchToCharacters.transform, UM.screenMainMenu.buttonCharacters.parent);
+        Boot.Run("tap UiScreenMainMenu.ExecuteButtonCharacters", "wait 1");
+        Assert.True(Boot.Data.characters[2].isNotified);
+        Boot.Data.rank = 3;
+        Boot.Data.characters[3].bought = 1;   // the fifth is unlocked too: the hint is the fifth's, the third was told
+        Boot.Data.coins = 2000;
+        Boot.Run("tap UiScreenCharacters.ExecuteButtonHome", "wait 1", "tap UiScreenMainMenu.ExecuteButtonCharacters", "wait 1");
+        Assert.True(Boot.Data.characters[4].isNotified);
     }
 
     [Fact] // CharacterPreferences.State

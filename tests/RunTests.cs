@@ -101,6 +101,18 @@ public class RunTests {
         Assert.Matches("gateTimer/gateTimerText: [1-9]", shown);
     }
 
+    [Fact] // C12 rule: a gate that closes when its bombs go live again and reopens keeps its countdown
+    public void AGateReopenedAfterAnEmpKeepsItsCountdown() {
+        Play(AllGround, NoWater);
+        Boot.Data.empCount = 2;
+        Boot.Run("tap UiScreenGame.ExecuteButtonEmp", "wait 11");
+        Assert.False(BombManager.Instance.isAllBombsDefused);
+        GM.empCooldown = 0;
+        Boot.Run("tap UiScreenGame.ExecuteButtonEmp", "wait 0.5");
+        Assert.True(BombManager.Instance.isAllBombsDefused);
+        Assert.InRange(int.Parse(UM.screenGame.gateTimerText.text), 1, 9);   // 20 s from the first opening, less 11.5
+    }
+
     [Fact] // C13, E1, E8
     public void TheGateBanksTheLootOpensHeadquartersAndContinueGoesOneLevelUp() {
         Play(AllGround, NoWater);

@@ -177,6 +177,24 @@ public class StartTests {
         Assert.Equal(S.Game, Boot.Screen);
     }
 
+    [Fact]  // S3 rules: a close with no pop-up open, or a second close while one fades out, does nothing
+    public void ASecondCloseOrACloseWithNoPopUpLeavesTheQueueAndInputAlone() {
+        Boot.ToMainMenu();
+        var pm = PopUpManager.Instance;
+        pm.ClosePopUp();
+        Engine.Run(1f);
+        Assert.True(UM.allowInputs);
+        pm.ShowRateUs();
+        pm.ShowNotification();
+        Engine.Run(0.2f);
+        pm.ClosePopUp();
+        Engine.Run(0.2f);
+        pm.ClosePopUp();
+        Engine.Run(1.5f);
+        Assert.Equal((0, 1), (PopUps<UiPopUpRateUs>(), PopUps<UiPopUpNotification>()));
+        Assert.True(pm.isAnyPopUpVisible && UM.allowInputs);
+    }
+
     [Fact]  // rule: the save's value helpers and their defaults
     public void PrefValuesGiveDefaultsAndRoundTrip() {
         Boot.Start();

@@ -45,6 +45,7 @@ namespace UnityEngine {
         }
         public void StopCoroutine(string methodName) => Coroutine.Stop(this, c => c.byName == methodName);
         public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(this, c => ReferenceEquals(c.root, routine));
+        public void StopAllCoroutines() => Coroutine.StopAll(this);
 
         public static void print(object message) => Debug.Log(message);
     }
