@@ -63,7 +63,7 @@ public class HazardTests {
 
     static string Price(GameObject button) => button.transform.FindChild("Price").GetComponent<Text>().text;
 
-    [Fact] // C8
+    [Fact]
     public void ASniperThatSeesThePlayerShootsAndCostsArmor() {
         Menu(AllGround, NoWater, Sniper1, SniperHolds);
         Unit<Sniper>(1);
@@ -71,7 +71,7 @@ public class HazardTests {
         Assert.Equal(2, GM.health);
     }
 
-    [Fact] // C9
+    [Fact]
     public void AGrenadeThrownOntoThePlayersTileInjures() {
         Menu(AllGround, NoWater, Grenadier1);
         var g = Unit<Grenadier>(3);
@@ -80,7 +80,7 @@ public class HazardTests {
         Assert.Equal(2, GM.health);
     }
 
-    [Fact] // C10
+    [Fact]
     public void AnAirRaidTileUnderThePlayerInjures() {
         Play(AllGround, NoWater, "GameSettings.firstLevelDifficulty=3", "GameSettings.bombNotExploding=true",
             "GroundGeneration.sniperLevel=99", "GroundGeneration.grenadierLevel=99");
@@ -91,7 +91,7 @@ public class HazardTests {
         Assert.Equal(2, GM.health);
     }
 
-    [Fact] // C14
+    [Fact]
     public void EmpWithNoneLeftDoesNothingAndWithOneStopsTheBombsAndCoolsDown() {
         Play(AllGround, NoWater);
         Boot.Run("tap UiScreenGame.ExecuteButtonEmp");
@@ -103,7 +103,7 @@ public class HazardTests {
         Assert.InRange(GM.empCooldown, 24f, 25f);
     }
 
-    [Fact] // C15
+    [Fact]
     public void AFlashGrenadeStunsTheUnitsAndAStunnedSniperHoldsFire() {
         Menu(AllGround, NoWater, Sniper1, Grenadier1, SniperHolds);
         var sniper = Unit<Sniper>(1);
@@ -120,7 +120,7 @@ public class HazardTests {
         Assert.Equal(2, GM.health);
     }
 
-    [Fact] // C17
+    [Fact]
     public void ACarsSlowdownLevelMakesTheCarsSlower() {
         Scenes.Overrides.Add("GroundGeneration.roadChance=1");
         try {
@@ -136,7 +136,7 @@ public class HazardTests {
         Assert.All(lanes, l => Assert.InRange(l.actualTweenPos.duration, 11.5f, 11.8f));
     }
 
-    [Fact] // E1, E2, W1
+    [Fact]
     public void DoubleCoinsByVideoDoublesTheSegmentsCoinsAndStepsItsPrice() {
         ToHQ(7);
         var card = UM.screenHQ.subDoubleCoins;
@@ -148,7 +148,7 @@ public class HazardTests {
         Assert.Equal((Currency.coins, "200"), (card.currency, Price(card.buyButtonCoins)));
     }
 
-    [Fact] // E3, and a short balance on a coins price
+    [Fact] // a short balance on a coins price
     public void AnEmpIsBoughtWithCoinsAndTooFewCoinsOpenTheStoreOnCoins() {
         ToHQ();
         Boot.Data.coins = 149;
@@ -164,7 +164,7 @@ public class HazardTests {
         Assert.InRange((int)Boot.Data.empDeathsToReset, 3, 7);
     }
 
-    [Fact] // E4: the price steps wrap to the first
+    [Fact] // the price steps wrap to the first
     public void AFlashIsBoughtWithCoinsAndItsPriceStepWraps() {
         ToHQ();
         Boot.Data.coins = 300;
@@ -176,7 +176,7 @@ public class HazardTests {
         Assert.Equal((2, 0, 0), ((int)Boot.Data.flashCount, (int)Boot.Data.coins, HQ.flashIndex));
     }
 
-    [Fact] // E5, W1: the price steps stop at the last
+    [Fact] // the price steps stop at the last
     public void FreeMoneyByVideoThenForCoinsStopsAtItsLastPrice() {
         ToHQ();
         int money = Boot.Data.money;
@@ -189,7 +189,7 @@ public class HazardTests {
         Assert.Equal((money + 15, 0, 1), ((int)Boot.Data.money, (int)Boot.Data.coins, HQ.freeMoneyIndex));
     }
 
-    [Fact] // E6
+    [Fact]
     public void TheNextCharacterIsOnSaleAndBoughtItIsEquipped() {
         Menu(AllGround, NoWater);
         Boot.Data.rank = 1;
@@ -206,7 +206,7 @@ public class HazardTests {
         Assert.False(sale.saleText.gameObject.activeInHierarchy);
     }
 
-    [Fact] // E7: a heart back, capped at the character's hearts; too few coins open the Store
+    [Fact] // a heart back, capped at the character's hearts; too few coins open the Store
     public void AHeartIsBoughtBackUpToTheCharactersHeartsAndTooFewCoinsOpenTheStore() {
         ToHQ();
         GM.RemoveArmor(1, DeathType.car);
@@ -224,7 +224,7 @@ public class HazardTests {
         Assert.Equal(UiManager.Screens.Store, Boot.Screen);
     }
 
-    [Fact] // C17: BombMalfunction at its chance
+    [Fact] // BombMalfunction at its chance
     public void AMalfunctioningBombLeavesUncountedAndTheGateOpens() {
         Play(AllGround, NoWater);
         PowerUpManager.Instance.LevelUp(PowerUp.BombMalfunction);
@@ -236,7 +236,7 @@ public class HazardTests {
         Assert.True(UM.screenGame.gateTimer.activeSelf);
     }
 
-    [Fact] // W2
+    [Fact]
     public void WithNoVideoAVideoOfferShowsAndChargesItsOfflinePrice() {
         ToHQ(7);
         Boot.Run("net off");
@@ -250,7 +250,7 @@ public class HazardTests {
         Assert.False(UM.screenHQ.subFreeMoney.isOfflineCurrency);
     }
 
-    [Fact] // W1: a failed video
+    [Fact] // a failed video
     public void AFailedVideoGivesNothingAndStaysAtHeadquarters() {
         ToHQ();
         int money = Boot.Data.money;
@@ -260,7 +260,7 @@ public class HazardTests {
         Assert.Equal(UiManager.Screens.HQ, Boot.Screen);
     }
 
-    [Fact] // C9 rules: one grenade on a tile in 4 s; an empty clip reloads
+    [Fact] // one grenade on a tile in 4 s; an empty clip reloads
     public void AGrenadierThrowsOnceOnATileIn4SecondsAndReloadsItsEmptyClip() {
         Menu(AllGround, NoWater, Grenadier1);
         var g = Unit<Grenadier>(3);
@@ -272,7 +272,7 @@ public class HazardTests {
         Assert.Equal(2, g.currentShells);
     }
 
-    [Fact] // C9, C10 rules: a tile's next explosion gets its own decal and light; a pooled explosion released at once
+    [Fact] // a tile's next explosion gets its own decal and light; a pooled explosion released at once
            // (or with all) is not turned off later by its earlier delayed release
     public void ATilesNextExplosionIsSetUpAndAPooledOneIsNotFreedTwice() {
         Play(AllGround, NoWater);
@@ -300,7 +300,7 @@ public class HazardTests {
         Assert.NotSame(again, blasts.Get());
     }
 
-    [Fact] // C9, C10 rules: no explosion is marked on water
+    [Fact] // no explosion is marked on water
     public void NoGrenadeOrAirRaidTileGoesOnWater() {
         Play("GroundGeneration.waterChance=1", AllGround);
         var em = ExplosionManager.Instance;
@@ -314,7 +314,7 @@ public class HazardTests {
         Assert.DoesNotContain(blasts, b => em.DetectObject(b.transform.position) == "Water");
     }
 
-    [Fact] // C14, C15 rules: none left or cooling down does nothing; the cooldown counts unpaused time only
+    [Fact] // none left or cooling down does nothing; the cooldown counts unpaused time only
     public void ItemsNeedOneLeftAndTheirCooldownCountsOnlyUnpausedTime() {
         Menu(AllGround, NoWater, Sniper1);
         Object.FindObjectOfType<Sniper>().transform.position = new Vector3(6.5f, 0, 9);   // off the player's lines
@@ -328,7 +328,7 @@ public class HazardTests {
         Assert.Equal(0, (int)Boot.Data.empCount);
     }
 
-    [Fact] // C8, C17 rules: the SniperSlowdown level stretches the delay before a shot
+    [Fact] // the SniperSlowdown level stretches the delay before a shot
     public void TheSniperSlowdownDelaysTheShot() {
         Menu(AllGround, NoWater, Sniper1, SniperHolds);
         Boot.Data.powerups[(int)PowerUp.SniperSlowdown].index = 2;
@@ -339,7 +339,7 @@ public class HazardTests {
         Assert.Equal(2, GM.health);
     }
 
-    [Fact] // E6 rules: the big sale once, at its checkpoint; a short money price opens the Store on money
+    [Fact] // the big sale once, at its checkpoint; a short money price opens the Store on money
     public void TheBigSaleComesOnceAtItsCheckpointAndTooLittleMoneyOpensTheStoreOnMoney() {
         ToHQ();
         var sale = UM.screenHQ.characterSale;

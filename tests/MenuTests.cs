@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Promotion, barracks, power-ups, characters, quests, options, debug, pop-ups, tutorial menu steps (issue 7).</summary>
+/// <summary>Promotion, barracks, power-ups, characters, quests, options, debug, pop-ups, tutorial menu steps.</summary>
 public class MenuTests {
     static UiManager UM => UiManager.Instance;
     static UiSubPowerUp[] Cards => UM.screenPromotion.subPowerUps;
@@ -16,7 +16,7 @@ public class MenuTests {
         Boot.Run(commands);
     }
 
-    /// <summary>A gate with enough defused bombs (issue 4 run): rank check, then Promotion.</summary>
+    /// <summary>A gate with enough defused bombs: rank check, then Promotion.</summary>
     static void Promote() {
         Boot.Data.defusedBombs = 1;
         RankPreferences.Instance.Check();
@@ -27,7 +27,7 @@ public class MenuTests {
 
     static UiCharacterItem Character(int i) => UM.screenCharacters.characterList[i].GetComponent<UiCharacterItem>();
 
-    [Fact] // G1
+    [Fact]
     public void RankUpOpensPromotionWithFreeRewardCards() {
         Boot.ToMainMenu();
         Promote();
@@ -38,7 +38,7 @@ public class MenuTests {
         Assert.False(UM.screenPromotion.continueButtonFader.GetComponent<CanvasGroup>().blocksRaycasts);
     }
 
-    [Fact] // G2, and a short balance; G1, G4, A5: a Store trip stores nothing, the cards come back, a quit there stores
+    [Fact] // a short balance; a Store trip stores nothing, the cards come back, a quit there stores
     public void TakingARewardRaisesItsPowerUpAndRepricesTheRest() {
         Boot.ToMainMenu();
         Promote();
@@ -65,7 +65,7 @@ public class MenuTests {
         Assert.Equal(PowerUp.BarrelSlowdown, Assert.Single(LootManager.Instance.rankRewards).powerUpType);
     }
 
-    [Fact] // G3, G4
+    [Fact]
     public void ContinueFromQuestsStoresUnboughtRewardsForTheBarracks() {
         Boot.ToMainMenu();
         Promote();
@@ -78,7 +78,7 @@ public class MenuTests {
         Assert.Equal((RankPreferences.RewardType.PowerUp, PowerUp.BarrelSlowdown), (stored[1].rewardType, stored[1].powerUpType));
     }
 
-    [Fact] // K1, K2, K3
+    [Fact]
     public void BarracksOpensAStoredRewardFreeOnceThenWaitsForTheTimer() {
         Boot.ToMainMenu();
         LootManager.Instance.rankRewards.Add(new SL_RankReward { rewardType = RankPreferences.RewardType.Coins, rewardAmount = 100 });
@@ -106,7 +106,7 @@ public class MenuTests {
         Assert.True(LootManager.Instance.IsFreeLoot() && UM.screenMainMenu.barracksFree.activeSelf);
     }
 
-    [Fact] // K4, J1, J2
+    [Fact]
     public void PowerUpCollectionShowsOwnedLevelsOnPages() {
         Boot.ToMainMenu();
         PowerUpManager.Instance.LevelUp(PowerUp.CarsSlowdown);
@@ -124,7 +124,7 @@ public class MenuTests {
         Assert.False(UM.screenPowerUps.arrowRight.activeSelf);
     }
 
-    [Fact] // I1, I2
+    [Fact]
     public void CharacterCardsShowTheirStatesOnPages() {
         Menu("tap UiScreenMainMenu.ExecuteButtonCharacters", "wait 1");
         Assert.True(Character(0).buttonEquipped.activeSelf);
@@ -136,7 +136,7 @@ public class MenuTests {
         Assert.True(UM.screenCharacters.arrowLeft.activeSelf);
     }
 
-    [Fact] // I3
+    [Fact]
     public void AffordableCharacterIsBoughtAndEquippedAShortBalanceOpensTheStore() {
         Menu("tap UiScreenMainMenu.ExecuteButtonCharacters", "wait 1", "tap UiCharacterItem#2.ExecuteButtonBuy");
         Assert.Equal(1, (int)Boot.Data.characterEquipped);
@@ -151,7 +151,7 @@ public class MenuTests {
         Assert.Equal((39, 1), ((int)Boot.Data.money, (int)Boot.Data.characterEquipped));
     }
 
-    [Fact] // I3: back from a run, the hint points at an affordable new character on that visit
+    [Fact] // back from a run, the hint points at an affordable new character on that visit
     public void TheCharacterHintShowsOnTheVisitItIsDue() {
         Boot.ToMainMenu();
         Boot.Data.rank = 2;
@@ -184,7 +184,7 @@ public class MenuTests {
         Assert.Equal((CharacterPreferences.StateType.Bought, CharacterPreferences.StateType.Equipped), (cp.State(0), cp.State(1)));
     }
 
-    [Fact] // M1, M4
+    [Fact]
     public void QuestBoardShowsTheActiveQuestAndSkipChargesItsPrice() {
         Menu("tap UiScreenMainMenu.ExecuteButtonQuests", "wait 1");
         var s = UM.screenQuests;
@@ -200,7 +200,7 @@ public class MenuTests {
         Assert.False(QM.quests[1].IsCompleted);
     }
 
-    [Fact] // M3
+    [Fact]
     public void ClaimGivesTheRewardsRanksUpAndQueuesTheNextQuest() {
         Boot.ToMainMenu();
         QM.IncreaseValue(Quest.Type.Moves, 50);   // a run's moves, then back to the main menu
@@ -217,7 +217,7 @@ public class MenuTests {
         Assert.Equal(UiManager.Screens.Quests, Boot.Screen);
     }
 
-    [Fact] // M5, QuestManager unlock
+    [Fact] // QuestManager unlock
     public void LockedQuestUnlocksWhenItsTimeHasPassed() {
         Menu("tap UiScreenMainMenu.ExecuteButtonQuests", "wait 1");
         foreach (var q in QM.quests.Take(5)) { q.IsActive = false; q.IsCompleted = true; }
@@ -256,7 +256,7 @@ public class MenuTests {
         Assert.All(QM.quests.Take(5), q => Assert.True(q.IsCompleted));
     }
 
-    [Fact] // N1-N4
+    [Fact]
     public void OptionsToggleSoundMusicFpsAndControlsAndAreSaved() {
         Menu("tap UiScreenMainMenu.ExecuteOptions", "wait 1");
         var o = UM.screenOptions;
@@ -274,7 +274,7 @@ public class MenuTests {
         Assert.True(!opt.sound && !opt.music && !opt.fps60 && opt.dpad == !dpad);
     }
 
-    [Fact] // R1-R4
+    [Fact]
     public void DebugScreenChangesCurrencyConsumablesAndValues() {
         Menu("tap UiScreenMainMenu.ExecuteButtonDebug", "wait 1");
         var d = UM.screenDebug;
@@ -296,7 +296,7 @@ public class MenuTests {
         Assert.Equal(0, QualitySettings.GetQualityLevel());
     }
 
-    [Fact] // R5
+    [Fact]
     public void ResetDataStartsOverAsAFirstStart() {
         Menu("tap UiScreenMainMenu.ExecuteButtonDebug", "wait 1", "tap UiScreenDebug.ExecuteButtonAddCoins", "tap UiScreenDebug.ExecuteButtonResetData", "wait 2");
         Assert.Equal((0, 10), ((int)Boot.Data.coins, (int)Boot.Data.money));
@@ -305,7 +305,7 @@ public class MenuTests {
         Assert.Single(Engine.Objects, g => g.GetComponent<QuestManager>() != null);
     }
 
-    [Fact] // S1, S2
+    [Fact]
     public void RateUsAfterTheThirdHighscoreAndNotificationPopUp() {
         Boot.ToMainMenu();
         Boot.Data.dialogs.showed_rate = 2;   // a run's third new highscore
@@ -324,7 +324,7 @@ public class MenuTests {
         Assert.Null(UnityEngine.Object.FindObjectOfType<UiPopUp>());
     }
 
-    [Fact] // T5
+    [Fact]
     public void TutorialPromotionStepLiftsTheRewardCards() {
         Boot.Start();
         TutorialManager.Instance.state = TutorialManager.State.DefuseBomb;   // the tutorial bomb's step
@@ -337,7 +337,7 @@ public class MenuTests {
         Assert.All(Cards, c => Assert.NotEqual(UM.tutorial.tutorialPromotion.transform, c.transform.parent));
     }
 
-    [Fact] // T6, T7
+    [Fact]
     public void TutorialGoesToCharactersAndEndsWithTheFirstPurchase() {
         Boot.ToMainMenu();
         TutorialManager.Instance.state = TutorialManager.State.Promotion;   // the tutorial run has ended

@@ -45,7 +45,7 @@ public class RunTests {
         for (int i = 0; i < seconds && !done(); i++) Boot.Run("wait 1");
     }
 
-    [Fact] // B2, C1
+    [Fact]
     public void PlayStartsARunWithTheHeartsOfTheCharacterAndCountersReset() {
         Menu();
         GM.AddCoin(5);
@@ -58,7 +58,7 @@ public class RunTests {
         Assert.False(UM.screenGame.gateTimer.activeSelf);
     }
 
-    [Fact] // C2
+    [Fact]
     public void ASwipeHopsOneTileOnTheGroundAndCountsAMove() {
         Play(AllGround, NoWater);
         Boot.Run("swipe down", "swipe up", "swipe right");
@@ -67,7 +67,7 @@ public class RunTests {
         Assert.Contains("player at x 1.5 z 1", Boot.Run("show"));
     }
 
-    [Fact] // C3, C6
+    [Fact]
     public void ACarOnTheRoadCostsArmor() {
         Menu("GroundGeneration.roadChance=1");
         Boot.Data.characterEquipped = 1;
@@ -80,7 +80,7 @@ public class RunTests {
         Assert.Equal("-1", UM.screenGame.armorLostText.text);
     }
 
-    [Fact] // C4
+    [Fact]
     public void APickedCoinCountsForTheRun() {
         Play(AllGround, NoWater);
         var coin = Object.FindObjectsOfType<CollectableCoin>().OrderBy(c => c.transform.position.z).First();
@@ -90,7 +90,7 @@ public class RunTests {
         Assert.Equal(GM.coins, GM.totalCoins);
     }
 
-    [Fact] // C5, C12
+    [Fact]
     public void StandingOnTheBombDefusesItAndTheGateOpensWithItsTimer() {
         Play(AllGround, NoWater);
         Defuse();
@@ -101,7 +101,7 @@ public class RunTests {
         Assert.Matches("gateTimer/gateTimerText: [1-9]", shown);
     }
 
-    [Fact] // C12 rule: a gate that closes when its bombs go live again and reopens keeps its countdown
+    [Fact] // a gate that closes when its bombs go live again and reopens keeps its countdown
     public void AGateReopenedAfterAnEmpKeepsItsCountdown() {
         Play(AllGround, NoWater);
         Boot.Data.empCount = 2;
@@ -113,7 +113,7 @@ public class RunTests {
         Assert.InRange(int.Parse(UM.screenGame.gateTimerText.text), 1, 9);   // 20 s from the first opening, less 11.5
     }
 
-    [Fact] // C13, E1, E8
+    [Fact]
     public void TheGateBanksTheLootOpensHeadquartersAndContinueGoesOneLevelUp() {
         Play(AllGround, NoWater);
         Boot.Data.rank = 1;   // no rank up
@@ -133,7 +133,7 @@ public class RunTests {
         Assert.All(BombManager.Instance.bombList, b => Assert.True(b.transform.position.z > gate && !b.isDefused));
     }
 
-    [Fact] // C12, C13
+    [Fact]
     public void ALateArrivalAtTheGateDropsTheLoot() {
         Play(AllGround, NoWater);
         RankUpNext();
@@ -147,7 +147,7 @@ public class RunTests {
         Assert.Equal(UiManager.Screens.Promotion, Boot.Screen);
     }
 
-    [Fact] // C16, D1, D3, F1, F2
+    [Fact]
     public void HomeFromPauseEndsTheRunWithItsHighscoreOnTheAftermatch() {
         Play(AllGround, NoWater);
         RankUpNext();
@@ -163,7 +163,7 @@ public class RunTests {
         Assert.Equal(UiManager.Screens.Promotion, Boot.Screen);
     }
 
-    [Fact] // F4
+    [Fact]
     public void TheAftermatchOpensTheStoreOnCoins() {
         Play(AllGround, NoWater);
         Boot.Run("tap UiScreenGame.ExecuteButtonPause", "wait 1", "tap UiScreenPause.ExecuteButtonHome", "wait 3",
@@ -173,7 +173,7 @@ public class RunTests {
         Assert.Equal(UiManager.Screens.Aftermatch, Boot.Screen);
     }
 
-    [Fact] // C7, C11, C16
+    [Fact]
     public void WaterCostsAHeartAndOnTheLastHeartEndsTheGame() {
         Menu("GroundGeneration.waterChance=1", AllGround);
         Boot.Data.characterEquipped = 1;
@@ -188,7 +188,7 @@ public class RunTests {
         Assert.Equal(UiManager.Screens.Aftermatch, Boot.Screen);
     }
 
-    [Fact] // D1, D2, D4, D5
+    [Fact]
     public void PauseTogglesSoundMusicAndControlsAndResumes() {
         Play(AllGround, NoWater);
         Boot.Run("tap UiScreenGame.ExecuteButtonPause", "wait 1");
@@ -206,7 +206,7 @@ public class RunTests {
         Assert.Equal(1, P.z);
     }
 
-    [Fact] // T2, T3, T4
+    [Fact]
     public void TheTutorialRunShowsItsHintsAndStartsOverWhenItsBombExplodes() {
         Boot.Start();
         Boot.Data.options.dpad = false;
@@ -227,7 +227,7 @@ public class RunTests {
         Assert.False(GM.isGameEnded);
     }
 
-    [Fact] // C5: from rank 2 a level's bomb is defused through a mini game
+    [Fact] // from rank 2 a level's bomb is defused through a mini game
     public void FromRankTwoTheBombOfALevelOpensAMiniGame() {
         Menu(AllGround, NoWater);
         Boot.Data.rank = 2;
@@ -238,7 +238,7 @@ public class RunTests {
         Assert.Equal(UiManager.Screens.MiniGames, Boot.Screen);
     }
 
-    [Fact] // C5, C16: stepping off stops defusing; a bomb's timer out ends the run
+    [Fact] // stepping off stops defusing; a bomb's timer out ends the run
     public void SteppingOffStopsDefusingAndTheBombExplodesWhenItsTimerRunsOut() {
         Play(AllGround, NoWater);
         Walk(Bomb.transform.position);
@@ -250,7 +250,7 @@ public class RunTests {
         Assert.Equal(0, (int)Boot.Data.highscore);
     }
 
-    [Fact] // C11, C16 rules: armor cap, one end per run, EMP/flash price steps on deaths
+    [Fact] // armor cap, one end per run, EMP/flash price steps on deaths
     public void ArmorIsCappedTheGameEndsOnceAndDeathsStepTheHeadquartersPrices() {
         Play();
         GM.AddArmor(3);

@@ -19,7 +19,7 @@ public class StartTests {
 
     static int PopUps<T>() => PopUpManager.Instance.GetComponentsInChildren<T>().Length;
 
-    [Fact]  // A1, A3, T1
+    [Fact]
     public void FirstStartCreatesEncryptedSaveAndStartsTutorialRun() {
         Boot.Start();
         var d = Boot.Data;
@@ -35,7 +35,7 @@ public class StartTests {
         Assert.Equal(S.Game, Boot.Screen);
     }
 
-    [Fact]  // A1 load, B1, rule: friend visits older than 24 h dropped
+    [Fact]  // friend visits older than 24 h dropped
     public void SecondStartLoadsSaveOntoMainMenuDashboard() {
         Boot.Start();
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -53,7 +53,7 @@ public class StartTests {
         Assert.Contains("menuBar/moneyText: 10", shown);
     }
 
-    [Fact]  // T8: a save taken mid-run restarts the tutorial; a later step is kept
+    [Fact]  // a save taken mid-run restarts the tutorial; a later step is kept
     public void MidRunTutorialSaveRestartsAtStart() {
         Boot.Start();
         Boot.Data.tutorialState = TS.DefuseBomb;
@@ -64,14 +64,14 @@ public class StartTests {
         Assert.Equal((TS.SwitchToCharacters, S.MainMenu), (Boot.Data.tutorialState, Boot.Screen));
     }
 
-    [Fact]  // A2
+    [Fact]
     public void MenuOpenedWithoutLoaderLoadsLoaderFirst() {
         Boot.Start(scene: "Menu");
         Assert.NotNull(GameObject.FindWithTag("GameSettings"));
         Assert.Equal(S.Game, Boot.Screen);
     }
 
-    [Fact]  // A4, U1, V1
+    [Fact]
     public void BackgroundSavesAndSchedulesFreeLootReminder() {
         Boot.ToMainMenu();
         Boot.Data.coins = 77;
@@ -85,7 +85,7 @@ public class StartTests {
         Assert.False(LootManager.Instance.IsFreeLoot());
     }
 
-    [Fact]  // A7, Q1, A5
+    [Fact]
     public void BackOnMainMenuOpensQuitWhoseYesQuitsAndSaves() {
         Boot.ToMainMenu();
         Boot.Run("key Escape", "wait 1");
@@ -100,7 +100,7 @@ public class StartTests {
         Assert.Equal(55, (int)Boot.Data.coins);
     }
 
-    [Fact]  // B3, A7, V1: each section button opens its screen, Back returns to the main menu
+    [Fact]  // each section button opens its screen, Back returns to the main menu
     public void MainMenuButtonsOpenTheirScreensAndBackReturns() {
         Boot.ToMainMenu();
         foreach (var (button, screen) in new[] { ("ExecuteButtonCharacters", S.Characters), ("ExecuteButtonStore", S.Store),
@@ -108,13 +108,13 @@ public class StartTests {
             ("ExecuteButtonLeaderboard", S.Leaderboards), ("ExecuteButtonDebug", S.Debug), ("ExecuteButtonBarracks", S.Storage) }) {
             Assert.Contains("Analytics: screen " + screen, Boot.Run("tap UiScreenMainMenu." + button, "wait 1"));
             Assert.Equal(screen, Boot.Screen);
-            if (screen == S.Storage) break;   // its cards are the menus' issue
+            if (screen == S.Storage) break;   // its cards are the menus' part
             Boot.Run("key Escape", "wait 1");
             Assert.Equal(S.MainMenu, Boot.Screen);
         }
     }
 
-    [Fact]  // A8: a switch blocks input until it is done; a toast shows for its time
+    [Fact]  // a switch blocks input until it is done; a toast shows for its time
     public void SwitchBlocksInputAndToastHides() {
         Boot.ToMainMenu();
         UM.SwitchToScreen(S.Options);
@@ -127,7 +127,7 @@ public class StartTests {
         Assert.False(UM.screenNotificationObject.activeSelf);
     }
 
-    [Fact]  // A6, W3
+    [Fact]
     public void ConnectivityChangeReachesScreenAndRequestsVideo() {
         Boot.ToMainMenu();
         try {
@@ -138,7 +138,7 @@ public class StartTests {
         } finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
-    [Fact]  // A9
+    [Fact]
     public void SlowFirstRunLowersGraphics() {
         Boot.Start();
         try {
@@ -150,7 +150,7 @@ public class StartTests {
         } finally { Engine.FrameStep = 1f / 30; }
     }
 
-    [Fact]  // A10
+    [Fact]
     public void MenuBarCountsUpToNewCoins() {
         Boot.ToMainMenu();
         var shown = Boot.Run("tap UiScreenMainMenu.ExecuteButtonDebug", "wait 1", "tap UiScreenDebug.ExecuteButtonAddCoins", "wait 1", "show");
@@ -159,7 +159,7 @@ public class StartTests {
         Assert.Contains("menuBar/rank: 1", shown);
     }
 
-    [Fact]  // R6, S3: Space plays, U queues the notification pop-up, I a voice line; pop-ups go one at a time, Back closes them first
+    [Fact]  // Space plays, U queues the notification pop-up, I a voice line; pop-ups go one at a time, Back closes them first
     public void DebugKeysAndPopUpQueue() {
         Boot.ToMainMenu();
         var am = AudioManager.Instance;
@@ -177,7 +177,7 @@ public class StartTests {
         Assert.Equal(S.Game, Boot.Screen);
     }
 
-    [Fact]  // S3 rules: a close with no pop-up open, or a second close while one fades out, does nothing
+    [Fact]  // a close with no pop-up open, or a second close while one fades out, does nothing
     public void ASecondCloseOrACloseWithNoPopUpLeavesTheQueueAndInputAlone() {
         Boot.ToMainMenu();
         var pm = PopUpManager.Instance;

@@ -12,7 +12,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Store, in-app purchases, leaderboards from the game server, profile (issue 8).</summary>
+/// <summary>Store, in-app purchases, leaderboards from the game server, profile.</summary>
 public class StoreTests {
     static readonly HttpClient http = new HttpClient();
     static UiManager UM => UiManager.Instance;
@@ -44,7 +44,7 @@ public class StoreTests {
         return new[] { Board.uiLine1, Board.uiLine2, Board.uiLine3 }.Where(l => l.gameObject.activeSelf).Concat(extra).Select(l => l.name.text).ToList();
     }
 
-    [Fact] // L1, L2, L6
+    [Fact]
     public void StoreOpensOnCoinsWithStorePricesAndPagesBothWays() {
         Menu("tap UiScreenMainMenu.ExecuteButtonStore", "wait 1");
         Assert.True(Store.isLoaded);
@@ -57,7 +57,7 @@ public class StoreTests {
         Assert.Equal(Store.gearRT, Store.grid.GetRTItems());
     }
 
-    [Fact] // L3
+    [Fact]
     public void CoinsBoughtForMoneyAreSavedAndTooLittleMoneyTurnsToMoneyPage() {
         Menu("tap UiScreenMainMenu.ExecuteButtonStore", "wait 1");
         Card(Store.coinsRT, 0).ExecuteButtonPay();
@@ -69,7 +69,7 @@ public class StoreTests {
         Assert.Equal(0, (int)Boot.Data.money);
     }
 
-    [Fact] // L4
+    [Fact]
     public void MoneyPurchaseGrantsOnlyWhenTheStorePays() {
         Menu("tap UiScreenMainMenu.ExecuteButtonStore", "wait 1");
         int emp = Boot.Data.empCount, flash = Boot.Data.flashCount;
@@ -85,7 +85,7 @@ public class StoreTests {
         Assert.Equal(3, (int)Boot.Data.usdSpent);
     }
 
-    [Fact] // L5
+    [Fact]
     public void GearConvertedForMoney() {
         Menu("tap UiScreenMainMenu.ExecuteButtonStore", "wait 1");
         Boot.Data.money = 30;
@@ -95,7 +95,7 @@ public class StoreTests {
         Assert.Equal((emp + 2, flash + 2), ((int)Boot.Data.empCount, (int)Boot.Data.flashCount));
     }
 
-    [Fact] // F3 (the run's end is issue 4's: reached here through UiManager's switch, as GameMaster does)
+    [Fact] // the run's end reached through UiManager's switch, as GameMaster does
     public void AftermatchCoinOfferBuysCoins() {
         Menu("tap UiScreenMainMenu.ExecuteButtonStore", "wait 1");
         UM.SwitchToScreen(UiManager.Screens.Aftermatch);
@@ -106,7 +106,7 @@ public class StoreTests {
         Assert.Equal((500, 0), ((int)Boot.Data.coins, (int)Boot.Data.money));
     }
 
-    [Fact] // B4, O1
+    [Fact]
     public void LeaderboardButtonFetchesServerRecordsAndHighlightsOwnLine() {
         Menu();
         string top = Player(900000);
@@ -119,7 +119,7 @@ public class StoreTests {
         Assert.True(names.IndexOf(own) > names.IndexOf(top));
     }
 
-    [Fact] // O2, O3
+    [Fact]
     public void LocalKeepsOwnCountryAndFriendsComeWithFacebookLogin() {
         Menu();
         string abroad = Player(2000000, "de"), friend = Player(5, "us", "fb-friend");
@@ -140,7 +140,7 @@ public class StoreTests {
         } finally { FB.LogOut(); }
     }
 
-    [Fact] // O4
+    [Fact]
     public void TouchStopsAutoScrollToOwnLine() {
         Menu();
         Player(900000); Player(800000); Player(700000);
@@ -153,7 +153,7 @@ public class StoreTests {
         Assert.Equal(y, Board.scrollContent.localPosition.y);
     }
 
-    [Fact] // P1, P3, P4
+    [Fact]
     public void ProfileShowsNameAndFacebookLoginInvitesAndLogout() {
         Menu("tap UiScreenMainMenu.ExecuteProfile", "wait 1");
         Assert.Equal(Boot.Data.playerName, Profile.profileInputField.text);
@@ -166,7 +166,7 @@ public class StoreTests {
         Assert.Equal(("LOGIN", false), (Profile.facebookButtonText.text, Profile.friendsObject.activeSelf));
     }
 
-    [Fact] // P2
+    [Fact]
     public void FreeNicknameIsStored() {
         Menu("tap UiScreenMainMenu.ExecuteProfile", "wait 1");
         string name = "N" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -193,7 +193,7 @@ public class StoreTests {
         Assert.Equal(name, Boot.Data.playerName);
     }
 
-    [Fact] // P5, P6, P7
+    [Fact]
     public void GoogleSignOutAndInAndItsAchievementsAndLeaderboard() {
         Menu("tap UiScreenMainMenu.ExecuteProfile", "wait 1");
         var log = Boot.Run("tap UiScreenProfile.ExecuteButtonAchievements", "tap UiScreenProfile.ExecuteButtonLeaderboards");
@@ -208,7 +208,7 @@ public class StoreTests {
         Assert.Equal(("Logout", true), (Profile.googleText.text, SocialManager.Instance.isSignedIn));
     }
 
-    [Fact] // P8, and the highscore that GameMaster sends at a run's end (issue 4): reaches the server and Play Games
+    [Fact] // the highscore that GameMaster sends at a run's end reaches the server and Play Games
     public void DoneQuestsReportedOnSignInAndHighscoreReported() {
         Menu();
         QuestManager.Instance.quests[1].IsDone = true;
