@@ -63,13 +63,13 @@ public class CollectablePreferences : Singleton<CollectablePreferences>
 	{
 		int value = UnityEngine.Random.Range((int)settings[currentSettingsIndex].coins.min, (int)settings[currentSettingsIndex].coins.max + 1);
 		// Scales the roll by a power-up multiplier, e.g. 10 times 1.5 gives 15.
-		return Mathf.RoundToInt((float)value * Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.MoreMoneyCoins));
+		return Mathf.RoundToInt(value * Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.MoreMoneyCoins));
 	}
 
 	public int GetTimeBonusRandom()
 	{
 		int value = UnityEngine.Random.Range((int)settings[currentSettingsIndex].timeBonus.min, (int)settings[currentSettingsIndex].timeBonus.max + 1);
-		return Mathf.RoundToInt((float)value * Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.MoreTimeCoins));
+		return Mathf.RoundToInt(value * Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.MoreTimeCoins));
 	}
 
 	[ContextMenu("DebugTestRandom")]

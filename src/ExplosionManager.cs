@@ -186,9 +186,8 @@ public class ExplosionManager : Singleton<ExplosionManager>
                     explosionSquare.gameObject.SetActive(true);
     
                     var square = explosionSquare.GetComponent<ExplosionSquare>();
-                    var duration = timeToImpact;
     
-                    square.Activate(duration, showDecals, showLight);
+                    square.Activate(timeToImpact, showDecals, showLight);
             }
         }
     }

@@ -16,7 +16,7 @@ public class ExplosionSquare : MonoBehaviour {
     private bool            showDecals;
     private bool            showLight;
     
-    private GameObject      burntGroundObjest;
+    private GameObject      burntGroundObject;
     private GameObject      lightObject;
     
     void Update()
@@ -38,8 +38,8 @@ public class ExplosionSquare : MonoBehaviour {
                 }
 
                 // The decal and light are looked up on this explosion's own pooled object.
-                burntGroundObjest = go.transform.FindChild("BurntGround").gameObject;
-                burntGroundObjest.SetActive(showDecals);
+                burntGroundObject = go.transform.FindChild("BurntGround").gameObject;
+                burntGroundObject.SetActive(showDecals);
 
                 lightObject = go.transform.FindChild("Light").gameObject;
                 lightObject.SetActive(showLight);

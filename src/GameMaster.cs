@@ -449,7 +449,7 @@ public class GameMaster : Singleton<GameMaster>
 
     public bool isGameEnded { get; private set; }
 
-    public void RemoveArmor(int value = 1, DeathType dtype = DeathType.none)
+    public void RemoveArmor(int value = 1, DeathType deathType = DeathType.none)
     {
         health -= value;
         if (health <= 0) {
@@ -463,7 +463,7 @@ public class GameMaster : Singleton<GameMaster>
         
         if (health <= 0)
         {
-            player.SetDeath(dtype);
+            player.SetDeath(deathType);
 
             // Every 3 to 7 deaths (int Range excludes 8) the EMP settings index advances and wraps
             // to 0 past the list end.

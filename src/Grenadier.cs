@@ -47,7 +47,7 @@ public class Grenadier : BaseUnit
     public  AudioClip[] ACBeforeFire;
     public  AudioClip[] ACRandom;
     
-    private ExplosionManager eManager;
+    private ExplosionManager explosionManager;
     private List<GrenadeItem> grenades = new List<GrenadeItem>();
     private int level;
     private float timeToHideMuzzleFlash;
@@ -65,7 +65,7 @@ public class Grenadier : BaseUnit
         player                  = Singleton <GameMaster>.Instance.player;
         playerTransform         = player.playerPos;
         mTransform              = transform;
-        eManager                = Singleton <ExplosionManager>.Instance;
+        explosionManager        = Singleton <ExplosionManager>.Instance;
 	}
 
     public  void                Init(int lvl, bool upOnly = false)
@@ -134,18 +134,18 @@ public class Grenadier : BaseUnit
             {
                 // Compares grid cells rather than raw positions, so any grenade still pending on
                 // the player's cell blocks another throw.
-                if (eManager.GetGridValue(grenades[i].position.x) == eManager.GetGridValue(playerTransform.position.x))
-                if (eManager.GetGridValue(grenades[i].position.z) == eManager.GetGridValue(playerTransform.position.z))
+                if (explosionManager.GetGridValue(grenades[i].position.x) == explosionManager.GetGridValue(playerTransform.position.x))
+                if (explosionManager.GetGridValue(grenades[i].position.z) == explosionManager.GetGridValue(playerTransform.position.z))
                 {
                     isAlreadyExist = true;
                     break;
                 }
             }
 
-            float p1x           = Mathf.Round(playerTransform.position.x + 0.5f);
-            float p1x2          = playerTransform.position.x + 0.5f;
-            float p1z           = Mathf.Round(playerTransform.position.z);
-            float p1z2          = playerTransform.position.z;
+            float roundedPlayerX = Mathf.Round(playerTransform.position.x + 0.5f);
+            float shiftedPlayerX = playerTransform.position.x + 0.5f;
+            float roundedPlayerZ = Mathf.Round(playerTransform.position.z);
+            float playerZ        = playerTransform.position.z;
 
             
             if (!isAlreadyExist)
@@ -154,7 +154,7 @@ public class Grenadier : BaseUnit
                 {
                     // With onlyUpThrow the grenadier throws only when the player's z is at or
                     // above its own.
-                    if (p1z2 >= mTransform.position.z)
+                    if (playerZ >= mTransform.position.z)
                     {
                         animator.SetBool("Shoot", true);
                         // The target is snapped to the centre of the player's tile; x is rounded
@@ -215,16 +215,16 @@ public class Grenadier : BaseUnit
     {
         if (!GameStateManager.isPaused && !paused && player.showSplashParticleForTime <= 0.0f && !isStunned)
         {
-            Vector3 bomPos = grenadePosition;
-            string objName                      = eManager.DetectObjectExceptPlayer(bomPos);
+            Vector3 bombPosition = grenadePosition;
+            string objName                      = explosionManager.DetectObjectExceptPlayer(bombPosition);
             // No grenade on a moving bridge or water tile, and the shell is not spent.
             if (objName.Equals("MovingBridge") || objName.Equals("Water"))
             {
                 return;
             }
-            Singleton <ExplosionManager>.Instance.GenerateBombToPosition(bomPos);
+            Singleton <ExplosionManager>.Instance.GenerateBombToPosition(bombPosition);
             // Records the bombed tile; Update compares it by grid cell.
-            grenades.Add(new GrenadeItem(bomPos));
+            grenades.Add(new GrenadeItem(bombPosition));
             currentShells--;
             
             // Reload is triggered at zero; ReloadCompleteEvent refills the clip when that
@@ -238,7 +238,7 @@ public class Grenadier : BaseUnit
             GameObject grenadeClone             = Singleton < ObjectPoolManager>.Instance.grenadePool.Get();
             grenadeClone.SetActive(true);
             grenadeClone.transform.position     = grenadeInitPos.position;
-            grenadeClone.GetComponent<Grenade>().Init(grenadeInitPos.position, bomPos);
+            grenadeClone.GetComponent<Grenade>().Init(grenadeInitPos.position, bombPosition);
             timeToHideMuzzleFlash = 0.1f;
             muzzleLight.enabled = true;
             flashParticle.Play();

@@ -86,9 +86,9 @@ public class ObjectGeneration : MonoBehaviour
 		// The duration span is cut into 30 bands and each difficulty takes one, so higher levels
 		// get shorter, faster crossings. With min 4 and max 10 at difficulty 1, the range is 9.8
 		// to 10.
-		float maxDuration = randomMaxDuration - ((randomMaxDuration - randomMinDuration) / 30) * difficulty;
-		float minDuration = randomMaxDuration - ((randomMaxDuration - randomMinDuration) / 30) * (difficulty - 1);
-		duration = Random.Range(maxDuration, minDuration);
+		float minBandDuration = randomMaxDuration - ((randomMaxDuration - randomMinDuration) / 30) * difficulty;
+		float maxBandDuration = randomMaxDuration - ((randomMaxDuration - randomMinDuration) / 30) * (difficulty - 1);
+		duration = Random.Range(minBandDuration, maxBandDuration);
 
 		delay = Random.Range(randomMinDelay, randomMaxDelay);
 
@@ -131,7 +131,7 @@ public class ObjectGeneration : MonoBehaviour
 		}
 
 
-		GameObject ggo = null;
+		GameObject go = null;
 		TweenPosition tween = null;
 		bool usePool = false;
 		for (int i = 0; i < ObjectPoolManager.Instance.carPools.Length; i++)
@@ -140,15 +140,15 @@ public class ObjectGeneration : MonoBehaviour
 			// index i then matches both carPools and generatedObjects.
 			if (prefab[carId] != null && prefab[carId].Equals(ObjectPoolManager.Instance.carPools[i].prefab))
 			{
-				ggo = ObjectPoolManager.Instance.carPools[i].Get();
-				ggo.SetActive(true);
-				ggo.transform.position = this.transform.position;
+				go = ObjectPoolManager.Instance.carPools[i].Get();
+				go.SetActive(true);
+				go.transform.position = this.transform.position;
 				// Pooled cars carry their tween on the first child, while instantiated objects
 				// carry it on the root.
-				tween = ggo.transform.GetChild(0).GetComponent<TweenPosition>();
+				tween = go.transform.GetChild(0).GetComponent<TweenPosition>();
 				actualTweenPos = tween;
 				usePool = true;
-				generatedObjects[i].Add(ggo);
+				generatedObjects[i].Add(go);
 
 				break;
 			}
@@ -157,19 +157,19 @@ public class ObjectGeneration : MonoBehaviour
 
 		if (prefab[carId] != null && !usePool)
 		{
-			ggo = Instantiate(prefab[carId]) as GameObject;
-			ggo.transform.SetParent(transform);
-			ggo.transform.position = this.transform.position;
+			go = Instantiate(prefab[carId]);
+			go.transform.SetParent(transform);
+			go.transform.position = this.transform.position;
 
-			tween = ggo.GetComponent<TweenPosition>();
+			tween = go.GetComponent<TweenPosition>();
 
 			// Objects that are not cars get the lane's material on every child, and each child
 			// needs a MeshRenderer.
-			if (!ggo.tag.Equals("Car"))
+			if (!go.tag.Equals("Car"))
 			{
-				foreach (Transform a in ggo.transform)
+				foreach (Transform child in go.transform)
 				{
-					a.gameObject.GetComponent<MeshRenderer>().sharedMaterial = parentLine.materialObjects;
+					child.gameObject.GetComponent<MeshRenderer>().sharedMaterial = parentLine.materialObjects;
 				}
 			}
 		}
@@ -184,43 +184,43 @@ public class ObjectGeneration : MonoBehaviour
 
 		if (switchDirection)
 		{
-			if (ggo.tag.Equals("Car"))
+			if (go.tag.Equals("Car"))
 			{
 				TweenScale ts = null;
 
 				if (usePool)
 				{
-					ts = ggo.transform.GetChild(0).GetComponent<TweenScale>();
+					ts = go.transform.GetChild(0).GetComponent<TweenScale>();
 				}
 				else
 				{
-					ts = ggo.GetComponent<TweenScale>();
+					ts = go.GetComponent<TweenScale>();
 				}
 
 				ts.from = new Vector3(0.8f, ts.from.y, ts.from.z);
 				ts.to = new Vector3(0.8f, ts.to.y, ts.to.z);
 
-				ggo.transform.GetChild(0).transform.eulerAngles = new Vector3(-90f, 180, 0f);
+				go.transform.GetChild(0).transform.eulerAngles = new Vector3(-90f, 180, 0f);
 			}
 		}
 		else
 		{
-			if (ggo.tag.Equals("Car"))
+			if (go.tag.Equals("Car"))
 			{
 				TweenScale ts = null;
 
 				if (usePool)
 				{
-					ts = ggo.transform.GetChild(0).GetComponent<TweenScale>();
+					ts = go.transform.GetChild(0).GetComponent<TweenScale>();
 				}
 				else
 				{
-					ts = ggo.GetComponent<TweenScale>();
+					ts = go.GetComponent<TweenScale>();
 				}
 
 				ts.from = new Vector3(0.8f, ts.from.y, ts.from.z);
 				ts.to = new Vector3(0.8f, ts.to.y, ts.to.z);
-				ggo.transform.GetChild(0).transform.eulerAngles = new Vector3(-90, 0f, 0f);
+				go.transform.GetChild(0).transform.eulerAngles = new Vector3(-90, 0f, 0f);
 			}
 		}
 
@@ -230,13 +230,13 @@ public class ObjectGeneration : MonoBehaviour
 
 		tween.style = style;
 
-		if (ggo.tag.Equals("Car"))
+		if (go.tag.Equals("Car"))
 		{
 			// Car and barrel speed are scaled by the active slowdown power-up factor; a bigger
 			// factor gives a longer duration and slower movement.
 			tween.duration = duration * Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.CarsSlowdown);
 		}
-		else if (ggo.tag.Equals("MovingBridgeBase"))
+		else if (go.tag.Equals("MovingBridgeBase"))
 		{
 			tween.duration = duration * Singleton<PowerUpManager>.Instance.GetPowerUpValue(PowerUp.BarrelSlowdown);
 		}
@@ -260,7 +260,7 @@ public class ObjectGeneration : MonoBehaviour
 			tween.PlayForwardFromStart();
 		}
 
-		if (ggo.tag.Equals("Car") || ggo.tag.Equals("MovingBridgeBase"))
+		if (go.tag.Equals("Car") || go.tag.Equals("MovingBridgeBase"))
 		{
 			// Cars and moving bridges jump 3 seconds into the tween so they are already spread
 			// along the lane when it appears.

@@ -44,8 +44,8 @@ public class Player : MonoBehaviour
 
 		// The equipped character value is used as an index into playerModel, so the array order
 		// has to follow that enum.
-		GameObject a = Instantiate(playerModel[(int)Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
-		animationController.pyrotechnist = a.GetComponent<Animator>();
+		GameObject model = Instantiate(playerModel[Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
+		animationController.pyrotechnist = model.GetComponent<Animator>();
 	}
 
 	// Update is called once per frame
@@ -119,12 +119,12 @@ public class Player : MonoBehaviour
 
 		if (col.tag.Equals("Coin") || col.tag.Equals("Time") || col.tag.Equals("Magnet") || col.tag.Equals("FBBox"))
 		{
-			Collectable col1 = (col.GetComponent<Collectable>());
+			Collectable collectable = col.GetComponent<Collectable>();
 			// Checking isActive keeps an item from being collected twice while it is still
 			// touching.
-			if (col1.isActive)
+			if (collectable.isActive)
 			{
-				col1.Collect();
+				collectable.Collect();
 			}
 		}
 
@@ -426,8 +426,8 @@ public class Player : MonoBehaviour
 		{
 			Destroy(child.gameObject);
 		}
-		GameObject a = Instantiate(playerModel[(int)Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
-		animationController.pyrotechnist = a.GetComponent<Animator>();
+		GameObject model = Instantiate(playerModel[Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
+		animationController.pyrotechnist = model.GetComponent<Animator>();
 	}
 
 	/// <summary>

@@ -115,7 +115,7 @@ public class PopUpManager : Singleton<PopUpManager>
         }
 
         // Type.None leaves prefab null, so only RateUs or Notification should be queued.
-        GameObject popUp = Instantiate(prefab, transform) as GameObject;
+        GameObject popUp = Instantiate(prefab, transform);
         popUp.transform.localScale = Vector3.one;
         popUp.transform.localPosition = Vector3.zero;
         return popUp;

@@ -45,7 +45,7 @@ public abstract class Unit : BaseUnit {
             return;
         }
         // The unit's local up axis is its firing direction.
-        Vector3 fwd = fireDirection.TransformDirection(Vector3.up);
+        Vector3 rayDirection = fireDirection.TransformDirection(Vector3.up);
         if (isVisionPlaneActive)
         {
             RaycastHit hit;
@@ -53,7 +53,7 @@ public abstract class Unit : BaseUnit {
         
             // Hits beyond HIT_DISTANCE count as no hit, so the player is seen only within 12
             // units.
-            if (Physics.Raycast(fireDirection.position, fwd, out hit) && hit.distance <= HIT_DISTANCE)
+            if (Physics.Raycast(fireDirection.position, rayDirection, out hit) && hit.distance <= HIT_DISTANCE)
             {
                 hasCollision    = true;
                 if (hit.collider.tag.Equals("Player"))
