@@ -63,31 +63,31 @@ public class QuestManager : Singleton<QuestManager>
 	{
 		// Checks whether a quest is already active so a timed unlock never makes a second one
 		// active at once.
-		bool flag = false;
+		bool anyActive = false;
 		foreach (Quest quest in quests)
 		{
 			if (quest.IsActive)
 			{
-				flag = true;
+				anyActive = true;
 				break;
 			}
 		}
-		foreach (Quest quest2 in quests)
+		foreach (Quest quest in quests)
 		{
-			if (quest2.unlockTime <= 0)
+			if (quest.unlockTime <= 0)
 			{
 				continue;
 			}
-			TimeSpan timeSpan = DateTime.UtcNow - FromUnixTime(quest2.unlockTime);
+			TimeSpan timeSpan = DateTime.UtcNow - FromUnixTime(quest.unlockTime);
 			// Unlocks once the stored time is strictly in the past. unlockTime is cleared even
 			// when another quest is active, so that quest waits for SetNextQuest to activate it.
 			if (!(timeSpan.TotalSeconds <= 0.0))
 			{
-				quest2.unlockTime = 0L;
-				if (!flag)
+				quest.unlockTime = 0L;
+				if (!anyActive)
 				{
-					quest2.IsActive = true;
-					flag = true;
+					quest.IsActive = true;
+					anyActive = true;
 				}
 				Debug.Log("quest unlocked!");
 			}
@@ -96,62 +96,62 @@ public class QuestManager : Singleton<QuestManager>
 
 	/// <summary>
 	/// Walks the quests from last to first, so the reminder for a new quest comes from the
-	/// highest-indexed quest still waiting. The flag keeps it to one reminder.
+	/// highest-indexed quest still waiting. reminderScheduled keeps it to one reminder.
 	/// </summary>
 	public void SetNotifications()
 	{
-		bool flag = false;
-		for (int num = quests.Count - 1; num >= 0; num--)
+		bool reminderScheduled = false;
+		for (int i = quests.Count - 1; i >= 0; i--)
 		{
-			if (quests[num].IsCompleted && quests[num].IsActive)
+			if (quests[i].IsCompleted && quests[i].IsActive)
 			{
 				// Builds the reward list, e.g. 1 bomb and 50 coins gives " 1 bomb and 50 coins".
-				string empty = string.Empty;
-				int num2 = 0;
-				if (quests[num].QuestAttributes.rewardBombs > 0)
+				string rewardText = string.Empty;
+				int rewardCount = 0;
+				if (quests[i].QuestAttributes.rewardBombs > 0)
 				{
-					if (quests[num].QuestAttributes.rewardBombs == 1)
+					if (quests[i].QuestAttributes.rewardBombs == 1)
 					{
-						empty = empty + " " + quests[num].QuestAttributes.rewardBombs + " bomb";
-						num2++;
+						rewardText = rewardText + " " + quests[i].QuestAttributes.rewardBombs + " bomb";
+						rewardCount++;
 					}
 					else
 					{
-						empty = empty + " " + quests[num].QuestAttributes.rewardBombs + " bombs";
-						num2++;
+						rewardText = rewardText + " " + quests[i].QuestAttributes.rewardBombs + " bombs";
+						rewardCount++;
 					}
 				}
-				if (quests[num].QuestAttributes.rewardCoins > 0)
+				if (quests[i].QuestAttributes.rewardCoins > 0)
 				{
-					if (num2 > 0)
+					if (rewardCount > 0)
 					{
-						empty += " and";
+						rewardText += " and";
 					}
-					empty = empty + " " + quests[num].QuestAttributes.rewardCoins + " coins";
-					num2++;
+					rewardText = rewardText + " " + quests[i].QuestAttributes.rewardCoins + " coins";
+					rewardCount++;
 				}
-				if (quests[num].QuestAttributes.rewardMoney > 0)
+				if (quests[i].QuestAttributes.rewardMoney > 0)
 				{
-					if (num2 > 0)
+					if (rewardCount > 0)
 					{
-						empty += " and";
+						rewardText += " and";
 					}
-					empty = empty + " " + quests[num].QuestAttributes.rewardMoney + " money";
+					rewardText = rewardText + " " + quests[i].QuestAttributes.rewardMoney + " money";
 				}
-				Debug.Log("You have unclaimed quest rewards. Grab your" + empty + " now.");
+				Debug.Log("You have unclaimed quest rewards. Grab your" + rewardText + " now.");
 				// The 30 is passed as the delay for the unclaimed-reward reminder.
-				Notifications.ScheduleLocalNotificationAndroid(Notifications.NotificationUID(), 30L, "Bomb Hunters", "You have unclaimed quest rewards. Grab your" + empty + " now.", new Color32(1, 1, 1, 1), true, true, true, string.Empty);
+				Notifications.ScheduleLocalNotificationAndroid(Notifications.NotificationUID(), 30L, "Bomb Hunters", "You have unclaimed quest rewards. Grab your" + rewardText + " now.", new Color32(1, 1, 1, 1), true, true, true, string.Empty);
 			}
-			if (quests[num].unlockTime > 0 && !flag)
+			if (quests[i].unlockTime > 0 && !reminderScheduled)
 			{
-				TimeSpan timeSpan = FromUnixTime(quests[num].unlockTime) - DateTime.UtcNow;
+				TimeSpan timeSpan = FromUnixTime(quests[i].unlockTime) - DateTime.UtcNow;
 				// The delay is passed in whole minutes. A quest less than one minute away gets a
 				// delay of 0.
 				if (timeSpan.TotalMinutes > 0.0)
 				{
-					flag = true;
-					Debug.Log("New quest available: \"" + quests[num].QuestAttributes.title + "\".");
-					Notifications.ScheduleLocalNotificationAndroid(Notifications.NotificationUID(), (long)timeSpan.TotalMinutes, "Bomb Hunters", "New quest available: \"" + quests[num].QuestAttributes.title + "\".", new Color32(1, 1, 1, 1), true, true, true, string.Empty);
+					reminderScheduled = true;
+					Debug.Log("New quest available: \"" + quests[i].QuestAttributes.title + "\".");
+					Notifications.ScheduleLocalNotificationAndroid(Notifications.NotificationUID(), (long)timeSpan.TotalMinutes, "Bomb Hunters", "New quest available: \"" + quests[i].QuestAttributes.title + "\".", new Color32(1, 1, 1, 1), true, true, true, string.Empty);
 				}
 			}
 		}
@@ -166,12 +166,12 @@ public class QuestManager : Singleton<QuestManager>
 				// Progress as a percentage, e.g. 30 of a 120 target gives 25. Only the first
 				// active quest counts. A target of 0 gives an infinite or NaN float, and the int
 				// cast of that is undefined.
-				int val = (int)((float)GetValue(quest.GetType()) / (float)quest.QuestAttributes.target * 100f);
-				if (val > 100)
+				int progress = (int)((float)GetValue(quest.GetType()) / quest.QuestAttributes.target * 100f);
+				if (progress > 100)
 				{
 					return 100;
 				}
-				return val;
+				return progress;
 			}
 		}
 		return 0;
@@ -179,17 +179,17 @@ public class QuestManager : Singleton<QuestManager>
 
 	public int GetCountUnlockedQuest()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (Quest quest in quests)
 		{
 			// Counts quests that are unlocked and unfinished, plus a completed one whose reward is
 			// still waiting to be claimed.
 			if ((!quest.IsCompleted && quest.IsUnlocked) || (quest.IsCompleted && quest.IsUnlocked && quest.IsActive))
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void SkipQuest()
@@ -240,9 +240,9 @@ public class QuestManager : Singleton<QuestManager>
 		if (gamesettings.data.quests.Length != quests.Count)
 		{
 			// Keeps the old array only for its length, so only the new slots get defaults.
-			SL_Quest[] quests = gamesettings.data.quests;
+			SL_Quest[] oldQuests = gamesettings.data.quests;
 			Array.Resize(ref gamesettings.data.quests, this.quests.Count);
-			for (int i = quests.Length; i < this.quests.Count; i++)
+			for (int i = oldQuests.Length; i < this.quests.Count; i++)
 			{
 				// New slots start all false with unlockTime 0.
 				gamesettings.data.quests[i] = default(SL_Quest);
@@ -291,15 +291,15 @@ public class QuestManager : Singleton<QuestManager>
 
 	private List<Quest> GetQuests(Quest.Type type)
 	{
-		List<Quest> list = new List<Quest>();
+		List<Quest> matching = new List<Quest>();
 		foreach (Quest quest in quests)
 		{
 			if (quest != null && quest.GetType() == type)
 			{
-				list.Add(quest);
+				matching.Add(quest);
 			}
 		}
-		return list;
+		return matching;
 	}
 
 	/// <summary>
@@ -309,34 +309,34 @@ public class QuestManager : Singleton<QuestManager>
 	public Quest SetNextQuest()
 	{
 		SetNextUnlockTime();
-		bool flag = true;
-		bool flag2 = false;
+		bool allCompleted = true;
+		bool anyActive = false;
 		foreach (Quest quest in quests)
 		{
 			if (quest.IsActive)
 			{
-				flag2 = true;
+				anyActive = true;
 				break;
 			}
 		}
-		foreach (Quest quest2 in quests)
+		foreach (Quest quest in quests)
 		{
-			if (!quest2.IsCompleted && !quest2.IsActive && !flag2 && quest2.unlockTime == 0L)
+			if (!quest.IsCompleted && !quest.IsActive && !anyActive && quest.unlockTime == 0L)
 			{
-				quest2.IsActive = true;
-				flag2 = true;
+				quest.IsActive = true;
+				anyActive = true;
 			}
-			if (!quest2.IsCompleted)
+			if (!quest.IsCompleted)
 			{
-				flag = false;
+				allCompleted = false;
 			}
 			// SetValue only resets the stat for a quest that is active and not completed, so this
 			// clears progress for the quest that was just activated.
-			SetValue(quest2.GetType(), 0);
+			SetValue(quest.GetType(), 0);
 		}
 		// When every quest is complete, quests from index 5 onward are reopened as a repeating
 		// cycle. This needs at least six quests.
-		if (flag)
+		if (allCompleted)
 		{
 			Debug.Log("konec");
 			quests[5].IsActive = true;
@@ -548,8 +548,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckMoves()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.Moves);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.Moves))
 		{
 			// Reaching or passing the target completes the quest. Only the first match is handled
 			// each call.
@@ -564,8 +563,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckMovesOneGame()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.MovesOneGame);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.MovesOneGame))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.movesGame >= item.QuestAttributes.target)
 			{
@@ -578,8 +576,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckDefusOneGame()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.DefuseOneGame);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.DefuseOneGame))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.defusGame >= item.QuestAttributes.target)
 			{
@@ -592,8 +589,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckMetSnipers()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.MetSnipers);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.MetSnipers))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.metSnipers >= item.QuestAttributes.target)
 			{
@@ -606,8 +602,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckMetGrenadiers()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.MetGrenadiers);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.MetGrenadiers))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.metGrenadiers >= item.QuestAttributes.target)
 			{
@@ -620,8 +615,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckHighscore()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.Highscore);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.Highscore))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.highscore >= item.QuestAttributes.target)
 			{
@@ -634,8 +628,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckCarHit()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.CarHit);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.CarHit))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.carHit >= item.QuestAttributes.target)
 			{
@@ -648,8 +641,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckWaterHit()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.WaterHit);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.WaterHit))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.waterHit >= item.QuestAttributes.target)
 			{
@@ -662,8 +654,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckSniperHit()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.SniperHit);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.SniperHit))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.sniperHit >= item.QuestAttributes.target)
 			{
@@ -676,8 +667,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckExplosionHit()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.ExplosionHit);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.ExplosionHit))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.explosionHit >= item.QuestAttributes.target)
 			{
@@ -690,8 +680,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckMinigameSuccess()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.MinigameSuccess);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.MinigameSuccess))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.minigameSuccess >= item.QuestAttributes.target)
 			{
@@ -704,8 +693,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckBuyEMP()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.BuyEMP);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.BuyEMP))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.buyEMP >= item.QuestAttributes.target)
 			{
@@ -718,8 +706,7 @@ public class QuestManager : Singleton<QuestManager>
 
 	public bool CheckSaveOrBuyMoney()
 	{
-		List<Quest> quests = GetQuests(Quest.Type.SaveOrBuyMoney);
-		foreach (Quest item in quests)
+		foreach (Quest item in GetQuests(Quest.Type.SaveOrBuyMoney))
 		{
 			if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.saveOrBuyMoney >= item.QuestAttributes.target)
 			{
@@ -740,8 +727,8 @@ public class QuestManager : Singleton<QuestManager>
 
 	public long ToUnixTime(DateTime date)
 	{
-		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		// Rounds to whole seconds. Local DateTime values are not converted to UTC here.
-		return Convert.ToInt64((date - dateTime).TotalSeconds);
+		return Convert.ToInt64((date - epoch).TotalSeconds);
 	}
 }

@@ -134,7 +134,7 @@ public class SocialManager : Singleton<SocialManager> {
             achievements[achID],
             progress,
             (bool result) => {
-                Debug.Log(result ? "Reported achievement " + (QuestManager.Instance.quests[achID].QuestAttributes.title) + " with " + (progress) : "Failed to report achievement");
+                Debug.Log(result ? "Reported achievement " + QuestManager.Instance.quests[achID].QuestAttributes.title + " with " + progress : "Failed to report achievement");
             });
     }
 

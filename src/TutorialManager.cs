@@ -20,11 +20,11 @@ public class TutorialManager : Singleton<TutorialManager> {
 
         UiManager ui = Singleton<UiManager>.Instance;
         if (ui != null) {
-            UiTutorial tut = Singleton<UiManager>.Instance.tutorial;
+            UiTutorial tutorial = Singleton<UiManager>.Instance.tutorial;
 
             Deactivate();
             this.state = state;
-            tut.Show(state);
+            tutorial.Show(state);
             activated = true;
         } else { //if ui doesnt exist, just set new state for tutorial
             this.state = state;
@@ -39,10 +39,10 @@ public class TutorialManager : Singleton<TutorialManager> {
     public void Deactivate(float delay = 0) {
         UiManager ui = Singleton<UiManager>.Instance;
         if (ui != null) {
-            UiTutorial tut = Singleton<UiManager>.Instance.tutorial;
+            UiTutorial tutorial = Singleton<UiManager>.Instance.tutorial;
             if (activated) {
                 activated = false;
-                tut.Hide(false);
+                tutorial.Hide(false);
             }
             if (state == State.BuyCharacter) {
                 state = State.Done;

@@ -60,7 +60,7 @@ public class UiScreenPause : UiScreen
 		// The count is clamped to 0..5 because the label always shows it out of 5.
 		int countUnlocked = Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
 		List<Quest> quests = Singleton<QuestManager>.Instance.GetAllQuests();
-		bool allUnlocked = true;
+		bool noActiveQuest = true;
 		waitingForQuest = null;
 
 		questProgressBar.SetActive(true);
@@ -71,7 +71,7 @@ public class UiScreenPause : UiScreen
 		{
 			if (quests[i].IsActive)
 			{
-				allUnlocked = false;
+				noActiveQuest = false;
 				questName.text = quests[i].QuestAttributes.title;
 				break;
 			}
@@ -79,7 +79,7 @@ public class UiScreenPause : UiScreen
 
 		// No active quest: either wait on the first locked quest with a timer, or show "No quests"
 		// when none remain locked.
-		if (allUnlocked)
+		if (noActiveQuest)
 		{
 			for (int i = 0; i < quests.Count; i++)
 			{

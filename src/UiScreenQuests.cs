@@ -20,7 +20,7 @@ public class UiScreenQuests : UiScreen
     public UiCard uiProgressCard;
     public UiCard uiQuestCards;
     public UiQuestRewardCard uiQuestRewardCard;
-    private int cardCount;
+    private int hiddenCardCount;
     private Quest waitingForQuest;
 
     private void Awake()
@@ -33,7 +33,7 @@ public class UiScreenQuests : UiScreen
             cardAngles[i] = cards[i].rotation.z;
             cardColors[i] = cards[i].GetComponent<Image>().color;
         }
-        cardCount = 0;
+        hiddenCardCount = 0;
     }
 
     protected override void ScreenActivation()
@@ -51,7 +51,7 @@ public class UiScreenQuests : UiScreen
         List<Quest> allQuests = Singleton<QuestManager>.Instance.GetAllQuests();
         // Clamped to 0..5 because the stack and the "n/5" label assume five quests at most.
         int countUnlockedQuest = Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
-        bool flag = true;
+        bool noActiveQuest = true;
         waitingForQuest = null;
         for (int i = 0; i < allQuests.Count; ++i)
         {
@@ -61,13 +61,13 @@ public class UiScreenQuests : UiScreen
                 uiQuestRewardCard.Init(quest);
                 questCards[1].Init(quest, false);
                 questCards[0].DisableButton();
-                flag = false;
+                noActiveQuest = false;
                 break;
             }
         }
-        // flag stays true only when no quest is active; the screen then waits for the first locked
+        // noActiveQuest stays true only when no quest is active; the screen then waits for the first locked
         // quest or, when none is left, shows just the progress card.
-        if (flag)
+        if (noActiveQuest)
         {
             for (int i = 0; i < allQuests.Count; ++i)
             {
@@ -85,12 +85,12 @@ public class UiScreenQuests : UiScreen
             {
                 grid.Clear(false);
                 grid.Add(uiProgressCard.GetComponent<RectTransform>());
-                TweenPosition twenTweenPosition = uiProgressCard.GetComponent<TweenPosition>();
-                twenTweenPosition.from = uiProgressCard.transform.localPosition;
-                twenTweenPosition.to = grid.placeholdersInHeight1p[0].anchoredPosition;
-                twenTweenPosition.PlayForward();
+                TweenPosition tweenPosition = uiProgressCard.GetComponent<TweenPosition>();
+                tweenPosition.from = uiProgressCard.transform.localPosition;
+                tweenPosition.to = grid.placeholdersInHeight1p[0].anchoredPosition;
+                tweenPosition.PlayForward();
                 // This value is overwritten by the switch on countUnlockedQuest below.
-                cardCount = 3;
+                hiddenCardCount = 3;
                 uiQuestRewardCard.Init(null);
             } else
             {
@@ -110,32 +110,32 @@ public class UiScreenQuests : UiScreen
         switch (countUnlockedQuest)
         {
             case 5:
-                cardCount = 0;
+                hiddenCardCount = 0;
                 break;
             case 4:
-                cardCount = 1;
+                hiddenCardCount = 1;
                 break;
             case 3:
-                cardCount = 2;
+                hiddenCardCount = 2;
                 break;
             case 2:
-                cardCount = 3;
+                hiddenCardCount = 3;
                 break;
             case 1:
-                cardCount = 4;
+                hiddenCardCount = 4;
                 questCards[0].gameObject.SetActive(false);
                 break;
             case 0:
                 questCards[0].gameObject.SetActive(false);
                 questCards[1].gameObject.SetActive(false);
-                cardCount = 5;
+                hiddenCardCount = 5;
                 break;
         }
         for (int index = 0; index < cards.Length; ++index)
         {
-            // This hides indices 0 through cardCount - 1; when cardCount is 0, every card stays
+            // This hides indices 0 through hiddenCardCount - 1; when hiddenCardCount is 0, every card stays
             // visible.
-            if (cardCount - 1 >= 0 && cardCount - 1 >= index)
+            if (hiddenCardCount - 1 >= 0 && hiddenCardCount - 1 >= index)
                 cards[index].gameObject.SetActive(false);
             else
                 cards[index].gameObject.SetActive(true);
@@ -190,7 +190,7 @@ public class UiScreenQuests : UiScreen
         for (int index = 0; index < cards.Length; ++index)
             cards[index].GetComponent<TweenPlayer>().Play();
         questCards[0].GetComponent<TweenPlayer>().Play();
-        ++cardCount;
+        ++hiddenCardCount;
     }
 
     /// <summary>
@@ -204,7 +204,7 @@ public class UiScreenQuests : UiScreen
         questCards[1].gameObject.SetActive(true);
         for (int index = 0; index < cards.Length; ++index)
         {
-            if (cardCount - 1 >= 0 && cardCount - 1 >= index)
+            if (hiddenCardCount - 1 >= 0 && hiddenCardCount - 1 >= index)
                 cards[index].gameObject.SetActive(false);
         }
         questCards[1].GetComponent<TweenPlayer>().Play();
@@ -239,7 +239,7 @@ public class UiScreenQuests : UiScreen
         if (countUnlockedQuest == 0)
             questCards[0].gameObject.SetActive(false);
         allQuests = Singleton<QuestManager>.Instance.GetAllQuests();
-        bool flag = true;
+        bool noActiveQuest = true;
         for (int i = 0; i < allQuests.Count; ++i)
         {
             if (allQuests[i].IsActive)
@@ -247,11 +247,11 @@ public class UiScreenQuests : UiScreen
                 Quest quest = allQuests[i];
                 uiQuestRewardCard.Init(quest);
                 questCards[0].Init(quest, false);
-                flag = false;
+                noActiveQuest = false;
                 break;
             }
         }
-        if (flag)
+        if (noActiveQuest)
         {
             for (int i = 0; i < allQuests.Count; ++i)
             {
@@ -267,10 +267,10 @@ public class UiScreenQuests : UiScreen
             {
                 grid.Clear(false);
                 grid.Add(uiProgressCard.GetComponent<RectTransform>());
-                TweenPosition twenTweenPosition = uiProgressCard.GetComponent<TweenPosition>();
-                twenTweenPosition.from = uiProgressCard.transform.localPosition;
-                twenTweenPosition.to = grid.placeholdersInHeight1p[0].anchoredPosition;
-                twenTweenPosition.PlayForward();
+                TweenPosition tweenPosition = uiProgressCard.GetComponent<TweenPosition>();
+                tweenPosition.from = uiProgressCard.transform.localPosition;
+                tweenPosition.to = grid.placeholdersInHeight1p[0].anchoredPosition;
+                tweenPosition.PlayForward();
                 // cards is assumed to hold at least three entries here.
                 cards[0].gameObject.SetActive(false);
                 cards[1].gameObject.SetActive(false);
@@ -280,10 +280,10 @@ public class UiScreenQuests : UiScreen
             {
                 grid.Clear(false);
                 grid.Add(uiProgressCard.GetComponent<RectTransform>());
-                TweenPosition twenTweenPosition1 = uiProgressCard.GetComponent<TweenPosition>();
-                twenTweenPosition1.from = uiProgressCard.transform.localPosition;
-                twenTweenPosition1.to = grid.placeholdersInHeight1p[0].anchoredPosition;
-                twenTweenPosition1.PlayForward();
+                TweenPosition tweenPosition = uiProgressCard.GetComponent<TweenPosition>();
+                tweenPosition.from = uiProgressCard.transform.localPosition;
+                tweenPosition.to = grid.placeholdersInHeight1p[0].anchoredPosition;
+                tweenPosition.PlayForward();
             }
         }
         questCountText.text = countUnlockedQuest + "/" + 5;

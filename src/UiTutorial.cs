@@ -17,7 +17,7 @@ public class UiTutorial : MonoBehaviour {
     
     private GameObject          buttonCharacters;
     private GameObject          characterCard;
-    private GameObject[]        powerUpCard;
+    private GameObject[]        powerUpCards;
     private TutorialManager.State state;
     private float               timeToDeactivate;
     private    bool             isTimerRunning;
@@ -97,7 +97,7 @@ public class UiTutorial : MonoBehaviour {
             case TutorialManager.State.Promotion:
                 // The three power-up cards are borrowed from the promotion screen and moved in
                 // front of the dim layer; Hide must give back the same three.
-                powerUpCard = new GameObject[3];
+                powerUpCards = new GameObject[3];
                 tutorialPromotion.SetActive(true);
                 tweenAlpha.PlayForward();
                 GameObject hand = tutorialPromotion.transform.FindChild("HandParent").gameObject;
@@ -105,11 +105,11 @@ public class UiTutorial : MonoBehaviour {
                 StartCoroutine(IE_HideHand(2.8f, hand));
                 for (int i = 0; i < 3; i++)
                 {
-                    powerUpCard[i] = Singleton <UiManager>.Instance.screenPromotion.subPowerUps[i].gameObject;
-                    powerUpCard[i].transform.SetParent(tutorialPromotion.transform);
+                    powerUpCards[i] = Singleton <UiManager>.Instance.screenPromotion.subPowerUps[i].gameObject;
+                    powerUpCards[i].transform.SetParent(tutorialPromotion.transform);
                     // Index 1 puts the borrowed object just above the first child, which keeps it
                     // over the dimmed background.
-                    powerUpCard[i].transform.SetSiblingIndex(1);
+                    powerUpCards[i].transform.SetSiblingIndex(1);
                 }
                 break;
 
@@ -183,10 +183,10 @@ public class UiTutorial : MonoBehaviour {
             case TutorialManager.State.Promotion:
                 for (int i = 0; i < 3; i++)
                 {
-                    powerUpCard[i].transform.SetParent(Singleton <UiManager>.Instance.screenPromotion.transform);
+                    powerUpCards[i].transform.SetParent(Singleton <UiManager>.Instance.screenPromotion.transform);
                     // Cards go back at the sibling index of the marker transform, restoring their
                     // place on the promotion screen.
-                    powerUpCard[i].transform.SetSiblingIndex(promotionSiblingIndex.GetSiblingIndex());
+                    powerUpCards[i].transform.SetSiblingIndex(promotionSiblingIndex.GetSiblingIndex());
                 }
                 tweenAlpha.PlayReverse();
                 yield return new WaitForSeconds(0.4f);
