@@ -141,7 +141,7 @@ public static class Commands {
                     Console.WriteLine(Path(t.transform, ui.transform) + ": " + Str(t) + Body(t.transform.parent));
         var gs = GameSettings.Instance;
         if (gs != null && gs.data != null)
-            Console.WriteLine("coins " + (int)gs.data.coins + ", money " + (int)gs.data.money + ", rank " + (int)gs.data.rank + ", highscore " + (int)gs.data.highscore);
+            Console.WriteLine("coins " + gs.data.coins + ", money " + gs.data.money + ", rank " + gs.data.rank + ", highscore " + gs.data.highscore);
         if (ui != null && ui.currentScreen == UiManager.Screens.Game) ShowRun(GameMaster.Instance);
     }
 

@@ -19,7 +19,7 @@ public class Analytics : Singleton<Analytics> {
 
     public void logDeathEvent(string deathType) { Log("death " + deathType); }
 
-    public void logRankEvent() { Log("rank " + (int)GameSettings.Instance.data.rank); }
+    public void logRankEvent() { Log("rank " + GameSettings.Instance.data.rank); }
 
     public void logControlEvent() { Log("control dpad " + GameSettings.Instance.data.options.dpad); }
 

@@ -342,9 +342,9 @@ public class GameSettings : Singleton<GameSettings> {
     public void ResetData() {
         PlayerPrefs.DeleteAll();
         shouldResetData = true;
-        DontDestroyOnLoad[] objs = FindObjectsOfType<DontDestroyOnLoad>();
-        for (int i = 0; i < objs.Length; i++) {
-            Destroy(objs[i].gameObject);
+        DontDestroyOnLoad[] persistentObjects = FindObjectsOfType<DontDestroyOnLoad>();
+        for (int i = 0; i < persistentObjects.Length; i++) {
+            Destroy(persistentObjects[i].gameObject);
         }
         SceneManager.LoadScene("Loader");
     }

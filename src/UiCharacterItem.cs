@@ -95,8 +95,7 @@ public class UiCharacterItem : UiCard {
 		progressBar.gameObject.SetActive(false);
 		lockedObject.SetActive(false);
 
-		CharacterPreferences characterPreferences = CharacterPreferences.Instance;
-		CharacterPreferences.CharacterSettings character = characterPreferences.characterSettings[index];
+		CharacterPreferences.CharacterSettings character = CharacterPreferences.Instance.characterSettings[index];
 
 		textRank.text = character.rank.ToString();
 		textHearts.text = character.hearts.ToString();
@@ -200,8 +199,8 @@ public class UiCharacterItem : UiCard {
 			UiManager.Instance.menuBar.UpdateCoins(true, true);
 			UiManager.Instance.menuBar.UpdateMoney(true, true);
 
-			GameSettings.Instance.data.characterEquipped = (SecuredInt)index;
-			GameSettings.Instance.data.characters[index].bought = (SecuredInt)1;
+			GameSettings.Instance.data.characterEquipped = index;
+			GameSettings.Instance.data.characters[index].bought = 1;
 			AudioManager.Instance.PlayOneShotSound(AudioManager.SoundType.Click);
 
 			// A sale card only redraws itself and refreshes health; a regular card asks the whole
@@ -259,8 +258,8 @@ public class UiCharacterItem : UiCard {
 	/// </summary>
 	public void SetRankProgressBar (float percentValue)
 	{
-		float maxBarWith = progressBar.sizeDelta.x * 0.69f;
-		progress.sizeDelta = new Vector2(progressBar.sizeDelta.x - maxBarWith + maxBarWith * percentValue, progress.sizeDelta.y);
+		float maxBarWidth = progressBar.sizeDelta.x * 0.69f;
+		progress.sizeDelta = new Vector2(progressBar.sizeDelta.x - maxBarWidth + maxBarWidth * percentValue, progress.sizeDelta.y);
 		// At 65% or more, the counter label switches to its alternate position, presumably so it
 		// is not covered by the fill.
 		if (percentValue >= 0.65f)
@@ -281,19 +280,18 @@ public class UiCharacterItem : UiCard {
 	/// </summary>
 	void UpdateRank()
 	{
-		RankPreferences rank = RankPreferences.Instance;
-		CharacterPreferences characterPreferences = CharacterPreferences.Instance;
-		CharacterPreferences.CharacterSettings character = characterPreferences.characterSettings[index];
+		RankPreferences rankPreferences = RankPreferences.Instance;
+		CharacterPreferences.CharacterSettings character = CharacterPreferences.Instance.characterSettings[index];
 
 		int totalBombs = 0;
-		for (int i = rank.currentRank; i < character.rank - 1 && i < rank.settings.Count; i++)
+		for (int i = rankPreferences.currentRank; i < character.rank - 1 && i < rankPreferences.settings.Count; i++)
 		{
-			totalBombs += rank.settings[i].defusedBombs;
+			totalBombs += rankPreferences.settings[i].defusedBombs;
 		}
 
-        bombLeft.text = bombLeft2.text = (totalBombs - rank.currentDefusedBombs).ToString();
+        bombLeft.text = bombLeft2.text = (totalBombs - rankPreferences.currentDefusedBombs).ToString();
 		// If totalBombs is 0, the float division yields infinity or NaN rather than throwing an
 		// exception.
-		SetRankProgressBar((float)rank.currentDefusedBombs / (float)totalBombs);
+		SetRankProgressBar((float)rankPreferences.currentDefusedBombs / totalBombs);
 	}
 }

@@ -574,14 +574,14 @@ public class UiManager : Singleton<UiManager> {
 
         if (Application.isEditor)
         {
-            tempAspectRatioFloat = (float)Screen.width / (float)Screen.height;
+            tempAspectRatioFloat = (float)Screen.width / Screen.height;
         }
         else
         {
             tempAspectRatioFloat = rt.rect.width / rt.rect.height;
         }
 
-        float tempGameScreenAspectRatioFloat = (float)Screen.width / (float)Screen.height;
+        float tempGameScreenAspectRatioFloat = (float)Screen.width / Screen.height;
 
 		if (tempAspectRatioFloat < 1)
 			tempAspectRatioFloat = 1f/tempAspectRatioFloat;
@@ -705,7 +705,7 @@ public class UiManager : Singleton<UiManager> {
     {
         get
         {
-            return (Application.platform == RuntimePlatform.IPhonePlayer);
+            return Application.platform == RuntimePlatform.IPhonePlayer;
         }
     }
 }

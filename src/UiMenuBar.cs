@@ -202,20 +202,20 @@ public class UiMenuBar : MonoBehaviour
     /// </summary>
     public void UpdateRank()
     {
-        RankPreferences rankPref = Singleton<RankPreferences>.Instance;
+        RankPreferences rankPreferences = Singleton<RankPreferences>.Instance;
 
-        rank.text = (rankPref.currentRank + 1).ToString();
+        rank.text = (rankPreferences.currentRank + 1).ToString();
         int missingBombs = 0;
         float progressPercent = 1f;
 
         // Past the last rank there is no next threshold to index, so the bar stays full and the
         // bomb icon and count are hidden.
-        if (rankPref.currentRank < rankPref.rankCount)
+        if (rankPreferences.currentRank < rankPreferences.rankCount)
         {
-            missingBombs = rankPref.settings[rankPref.currentRank].defusedBombs - rankPref.currentDefusedBombs;
+            missingBombs = rankPreferences.settings[rankPreferences.currentRank].defusedBombs - rankPreferences.currentDefusedBombs;
             // For example, 3 of 12 bombs gives 0.25; a zero threshold in settings would divide by
             // zero and give infinity or NaN.
-            progressPercent = (float)rankPref.currentDefusedBombs / rankPref.settings[rankPref.currentRank].defusedBombs;
+            progressPercent = (float)rankPreferences.currentDefusedBombs / rankPreferences.settings[rankPreferences.currentRank].defusedBombs;
             bombImage.enabled = true;
         }
         else
@@ -226,17 +226,17 @@ public class UiMenuBar : MonoBehaviour
         // Zero or a negative shortfall shows an empty label rather than a number.
         if (missingBombs > 0)
         {
-            string cach = missingBombs.ToString();
+            string label = missingBombs.ToString();
 
-            bombLeft.text = cach;
-            bombLeft2.text = cach;
+            bombLeft.text = label;
+            bombLeft2.text = label;
         }
         else
         {
-            string cach = string.Empty;
+            string label = string.Empty;
 
-            bombLeft.text = cach;
-            bombLeft2.text = cach;
+            bombLeft.text = label;
+            bombLeft2.text = label;
         }
 
         // Counts above the threshold give values over 1, which are capped so the bar never grows

@@ -43,7 +43,7 @@ public class UiMiniGameCodeLock : MiniGame
         }
         // Keeps numbersCount of the digits, assuming exactly ten entries in numbers; more than ten
         // leaves extras, fewer makes RemoveAt fail.
-        for (int i = 0; i < (10 - settings.numbersCount); i++)
+        for (int i = 0; i < (MGCodeLockPreferences.NUMBERS_MAX - settings.numbersCount); i++)
         {
             int rand = Random.Range(0, generatedNumbers.Count);
             generatedNumbers.RemoveAt(rand);
@@ -55,7 +55,7 @@ public class UiMiniGameCodeLock : MiniGame
             generatedSpecials.Add(i);
         }
         // Same for specials, assuming six entries.
-        for (int i = 0; i < (6 - settings.specialCharCount); i++)
+        for (int i = 0; i < (MGCodeLockPreferences.SPECIAL_CHAR_MAX - settings.specialCharCount); i++)
         {
             int rand = Random.Range(0, generatedSpecials.Count);
             generatedSpecials.RemoveAt(rand);
@@ -114,8 +114,8 @@ public class UiMiniGameCodeLock : MiniGame
     {
         // Compares only the first character of the input; codeIndex must be below code.Length, or
         // Substring throws.
-        char chrInput = code.Substring(codeIndex, 1).ToCharArray()[0];
-        if (chrInput.Equals(input.ToCharArray()[0]))
+        char expectedChar = code.Substring(codeIndex, 1).ToCharArray()[0];
+        if (expectedChar.Equals(input.ToCharArray()[0]))
         {
             return true;
         }

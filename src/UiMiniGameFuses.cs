@@ -206,15 +206,15 @@ public class UiMiniGameFuses : MiniGame
 	/// </summary>
 	public void Check()
 	{
-		bool check = true;
+		bool allPlugged = true;
 		for (int i = 0; i < generatedSocketSettings.Count; i++) {
 			if (!sockets[generatedSockets[i]].isPlugged) {
-				check = false;
+				allPlugged = false;
 				break;
 			}
 		}
 
-		if (check) {
+		if (allPlugged) {
 			Succeed();
 		}
 	}

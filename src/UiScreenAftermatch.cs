@@ -19,10 +19,10 @@ public class UiScreenAftermatch : UiScreen
         coinsText.text = Singleton<GameMaster>.Instance.totalCoins.ToString();
         defusedBombsText.text = Singleton<GameMaster>.Instance.totalDefusedBombs.ToString();
         moneyText.text = Singleton<GameMaster>.Instance.totalMoney.ToString();
-        highscoreText.text = "Highscore: " + (int)Singleton<GameSettings>.Instance.data.highscore;
+        highscoreText.text = "Highscore: " + Singleton<GameSettings>.Instance.data.highscore;
         // The highscore is saved before this screen opens, so equality means this match set the
         // record (or tied it).
-        if (Singleton<GameMaster>.Instance.totalDefusedBombs == (int)Singleton<GameSettings>.Instance.data.highscore)
+        if (Singleton<GameMaster>.Instance.totalDefusedBombs == Singleton<GameSettings>.Instance.data.highscore)
         {
             highscoreTween.PlayForward();
         }

@@ -18,7 +18,7 @@ public class UiScreenCharacters : UiScreen
     private List<RectTransform> charactersRT;
     private int                 page;
 
-    private const float shDelay = 0.1f;
+    private const float showDelay = 0.1f;
 
     private Vector3  lastCursorPosition;
     private bool     isTouchPressed;
@@ -35,7 +35,7 @@ public class UiScreenCharacters : UiScreen
             // below indexes exactly 0–9.
             for (int i = 0; i < 10; i++)
             {
-                GameObject character = Instantiate(characterPrefab, container) as GameObject;
+                GameObject character = Instantiate(characterPrefab, container);
                 character.transform.localScale = Vector3.one;
                 character.transform.localPosition = Vector3.one;
 
@@ -45,11 +45,11 @@ public class UiScreenCharacters : UiScreen
 
        // Opens on the page holding the equipped character: 0–3 on page 0, 4–7 on page 1, anything
        // else on page 2.
-       if ((int)Singleton<GameSettings>.Instance.data.characterEquipped <= 3)
+       if (Singleton<GameSettings>.Instance.data.characterEquipped <= 3)
        {
             SetPage(0, true);
        }
-       else if ((int)Singleton<GameSettings>.Instance.data.characterEquipped >= 4 && (int)Singleton<GameSettings>.Instance.data.characterEquipped <= 7)
+       else if (Singleton<GameSettings>.Instance.data.characterEquipped >= 4 && Singleton<GameSettings>.Instance.data.characterEquipped <= 7)
        {
             SetPage(1, true);
        }
@@ -61,7 +61,7 @@ public class UiScreenCharacters : UiScreen
         for (int i = 0; i < charactersRT.Count; i++)
         {
             charactersRT[i].GetComponent<UiCharacterItem>().Activate(i);
-            charactersRT[i].GetComponent<UiCharacterItem>().Show(i * shDelay);
+            charactersRT[i].GetComponent<UiCharacterItem>().Show(i * showDelay);
         }
 
         isTouchPressed = false;
@@ -129,8 +129,8 @@ public class UiScreenCharacters : UiScreen
         grid.Clear(false);
         if (page == 0)
         {
-            List<RectTransform> list1 = new List<RectTransform>();
-            List<RectTransform> list2 = new List<RectTransform>();
+            List<RectTransform> page1Items = new List<RectTransform>();
+            List<RectTransform> page2Items = new List<RectTransform>();
 
             grid.Add(charactersRT[0]);
             grid.Add(charactersRT[1]);
@@ -138,15 +138,15 @@ public class UiScreenCharacters : UiScreen
             grid.Add(charactersRT[3]);
             grid.RepositionAll();
 
-            list1.Add(charactersRT[4]);
-            list1.Add(charactersRT[5]);
-            list1.Add(charactersRT[6]);
-            list1.Add(charactersRT[7]);
-            grid.Reposition(list1, new Vector2(1500.0f, 0.0f));
+            page1Items.Add(charactersRT[4]);
+            page1Items.Add(charactersRT[5]);
+            page1Items.Add(charactersRT[6]);
+            page1Items.Add(charactersRT[7]);
+            grid.Reposition(page1Items, new Vector2(1500.0f, 0.0f));
 
-            list2.Add(charactersRT[8]);
-            list2.Add(charactersRT[9]);
-            grid.Reposition(list2, new Vector2(3000.0f, 0.0f));
+            page2Items.Add(charactersRT[8]);
+            page2Items.Add(charactersRT[9]);
+            grid.Reposition(page2Items, new Vector2(3000.0f, 0.0f));
 
             tween.from = new Vector3(-1500.0f, 0.0f, 0.0f);
             tween.to = new Vector3(0.0f, 0.0f, 0.0f);
@@ -156,14 +156,14 @@ public class UiScreenCharacters : UiScreen
         }
         else if (page == 1)
         {
-            List<RectTransform> list1 = new List<RectTransform>();
-            List<RectTransform> list2 = new List<RectTransform>();
+            List<RectTransform> page0Items = new List<RectTransform>();
+            List<RectTransform> page2Items = new List<RectTransform>();
 
-            list1.Add(charactersRT[0]);
-            list1.Add(charactersRT[1]);
-            list1.Add(charactersRT[2]);
-            list1.Add(charactersRT[3]);
-            grid.Reposition(list1, new Vector2(0.0f, 0.0f));
+            page0Items.Add(charactersRT[0]);
+            page0Items.Add(charactersRT[1]);
+            page0Items.Add(charactersRT[2]);
+            page0Items.Add(charactersRT[3]);
+            grid.Reposition(page0Items, new Vector2(0.0f, 0.0f));
 
             grid.Add(charactersRT[4]);
             grid.Add(charactersRT[5]);
@@ -171,9 +171,9 @@ public class UiScreenCharacters : UiScreen
             grid.Add(charactersRT[7]);
             grid.RepositionAll(new Vector2(1500.0f, 0.0f));
 
-            list2.Add(charactersRT[8]);
-            list2.Add(charactersRT[9]);
-            grid.Reposition(list2, new Vector2(3000.0f, 0.0f));
+            page2Items.Add(charactersRT[8]);
+            page2Items.Add(charactersRT[9]);
+            grid.Reposition(page2Items, new Vector2(3000.0f, 0.0f));
 
             // The slide starts from the page just left: 0 when coming from page 0, -3000 when
             // coming from page 2.
@@ -192,20 +192,20 @@ public class UiScreenCharacters : UiScreen
         }
         else if (page == 2)
         {
-            List<RectTransform> list1 = new List<RectTransform>();
-            List<RectTransform> list2 = new List<RectTransform>();
+            List<RectTransform> page0Items = new List<RectTransform>();
+            List<RectTransform> page1Items = new List<RectTransform>();
 
-            list1.Add(charactersRT[0]);
-            list1.Add(charactersRT[1]);
-            list1.Add(charactersRT[2]);
-            list1.Add(charactersRT[3]);
-            grid.Reposition(list1, new Vector2(0.0f, 0.0f));
+            page0Items.Add(charactersRT[0]);
+            page0Items.Add(charactersRT[1]);
+            page0Items.Add(charactersRT[2]);
+            page0Items.Add(charactersRT[3]);
+            grid.Reposition(page0Items, new Vector2(0.0f, 0.0f));
 
-            list2.Add(charactersRT[4]);
-            list2.Add(charactersRT[5]);
-            list2.Add(charactersRT[6]);
-            list2.Add(charactersRT[7]);
-            grid.Reposition(list2, new Vector2(1500.0f, 0.0f));
+            page1Items.Add(charactersRT[4]);
+            page1Items.Add(charactersRT[5]);
+            page1Items.Add(charactersRT[6]);
+            page1Items.Add(charactersRT[7]);
+            grid.Reposition(page1Items, new Vector2(1500.0f, 0.0f));
 
             grid.Add(charactersRT[8]);
             grid.Add(charactersRT[9]);

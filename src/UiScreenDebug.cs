@@ -113,8 +113,8 @@ public class UiScreenDebug : UiScreen
 
     private void SetConsumables()
     {
-        empCount.text = ((int)Singleton<GameSettings>.Instance.data.empCount).ToString();
-        flashCount.text = ((int)Singleton<GameSettings>.Instance.data.flashCount).ToString();
+        empCount.text = Singleton<GameSettings>.Instance.data.empCount.ToString();
+        flashCount.text = Singleton<GameSettings>.Instance.data.flashCount.ToString();
         // The buttons are disabled at the limits, matching the range checks in ExecuteEmp and
         // ExecuteFlash.
         empButtonRight.interactable = Singleton<GameSettings>.Instance.data.empCount < 99;

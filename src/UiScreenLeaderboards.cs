@@ -81,7 +81,7 @@ public class UiScreenLeaderboards : UiScreen
 			}
 		}
 	}
-	void ScrollToYouScore()
+	void ScrollToYourScore()
 	{
 		StopCoroutine("IE_ScrollToYourScore");
 		if (myLineTransform != null)
@@ -98,7 +98,7 @@ public class UiScreenLeaderboards : UiScreen
 		{
 			WaitForEndOfFrame wait = new WaitForEndOfFrame();
 			// There is no other exit besides the break above. Clear, OnLeaderboardPress and a new
-			// ScrollToYouScore call stop the coroutine from outside.
+			// ScrollToYourScore call stop the coroutine from outside.
 			while (true)
 			{
 				if ((viewport.InverseTransformPoint(myLineTransform.position).y - viewportBottom.localPosition.y) > 11)
@@ -132,10 +132,10 @@ public class UiScreenLeaderboards : UiScreen
 
 	private UiLeaderboardLine AddLeaderboardLine()
 	{
-		GameObject o = Instantiate(leaderboardLinePrefab,scrollContent);
-		o.transform.localPosition = Vector3.zero;
-		o.transform.localScale = Vector3.one;
-		UiLeaderboardLine line = o.GetComponent<UiLeaderboardLine>();
+		GameObject go = Instantiate(leaderboardLinePrefab,scrollContent);
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
+		UiLeaderboardLine line = go.GetComponent<UiLeaderboardLine>();
 		uiLines.Add(line);
 		return line;
 	}
@@ -253,7 +253,7 @@ public class UiScreenLeaderboards : UiScreen
 
 		separator.SetActive(records.Count > 3);
 
-		ScrollToYouScore();
+		ScrollToYourScore();
 	}
 
 	/// <summary>

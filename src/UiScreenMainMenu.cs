@@ -72,9 +72,8 @@ public class UiScreenMainMenu : UiScreen
 		barracksNotif.SetActive(false);
 		barracksFree.SetActive(false);
 		debugObject.SetActive(Singleton<GameSettings>.Instance.debug);
-		RankPreferences prefsR = Singleton<RankPreferences>.Instance;
-		// The cast drops any fractional part of the stored high score.
-		highscoreText.text = ((int)Singleton<GameSettings>.Instance.data.highscore).ToString();
+		RankPreferences rankPreferences = Singleton<RankPreferences>.Instance;
+		highscoreText.text = Singleton<GameSettings>.Instance.data.highscore.ToString();
 		for (int i = 0; i < tweenForReset.Length;i++)
 		{
 			if (tweenForReset[i] != null)
@@ -139,7 +138,7 @@ public class UiScreenMainMenu : UiScreen
 		barracksNotifText.text = "!";
 
 		// characterEquipped is used directly as an index into characterSprites.
-		characterImage.sprite = Singleton<UiManager>.Instance.screenCharacters.characterSprites[(int)Singleton<GameSettings>.Instance.data.characterEquipped];
+		characterImage.sprite = Singleton<UiManager>.Instance.screenCharacters.characterSprites[Singleton<GameSettings>.Instance.data.characterEquipped];
 		characterDescription.text = "Health " + Singleton<CharacterPreferences>.Instance.currentMaxHealth + "X";
 		characterImage.SetNativeSize();
 

@@ -147,8 +147,7 @@ public class UiScreenMiniGames : UiScreen {
 				this.rewards[i].Init(UiReward.RewardType.Time, rewards[i].value);
 				placeholderGrid.Add(this.rewards[i].GetComponent<RectTransform>());
 				// A Time reward suspends every bomb and the gate timer by its value.
-				BombManager mngr = Singleton<BombManager>.Instance;
-				foreach (BaseBomb bomb in mngr.bombList)
+				foreach (BaseBomb bomb in Singleton<BombManager>.Instance.bombList)
 				{
 					bomb.Suspend(rewards[i].value);
 				}

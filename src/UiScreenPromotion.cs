@@ -29,7 +29,7 @@ public class UiScreenPromotion : UiScreen
     /// Grid items saved at the end of activation, so that a return with oldData set rebuilds the
     /// same layout rather than a fresh one.
     /// </summary>
-    private RectTransform[] data;
+    private RectTransform[] savedGridItems;
     public bool questScreen { get; set; }
 
     protected override void ScreenActivation()
@@ -96,10 +96,10 @@ public class UiScreenPromotion : UiScreen
             // Cleared at once so that only a single return reuses the stored data.
             Singleton<UiManager>.Instance.oldData = false;
             grid.Clear(true);
-            if (data != null)
+            if (savedGridItems != null)
             {
-                for (int index = 0; index < data.Length; ++index)
-                    grid.Add(data[index]);
+                for (int index = 0; index < savedGridItems.Length; ++index)
+                    grid.Add(savedGridItems[index]);
                 for (int index = 0; index < subPowerUps.Length; ++index)
                 {
                     subPowerUps[index].BaseInit();
@@ -111,8 +111,8 @@ public class UiScreenPromotion : UiScreen
             grid.RepositionAll();
         }
         // Runs on both branches, so the snapshot always matches the current grid contents.
-        data = new RectTransform[grid.GetRTItems().Count];
-        grid.GetRTItems().CopyTo(data);
+        savedGridItems = new RectTransform[grid.GetRTItems().Count];
+        grid.GetRTItems().CopyTo(savedGridItems);
     }
 
     protected override void ScreenDeactivation()
@@ -211,12 +211,12 @@ public class UiScreenPromotion : UiScreen
     public void SetPriceToAllCards(int priceIndex, bool hideCards)
     {
         // One price applies to every unbought card; cards already bought keep their state.
-        RankPreferences.CurrencySettings c = rankPreferences.settings[rankPreferences.currentRank - 1].powerUps[priceIndex].price;
+        RankPreferences.CurrencySettings price = rankPreferences.settings[rankPreferences.currentRank - 1].powerUps[priceIndex].price;
         for (int index = 0; index < subPowerUps.Length; ++index)
         {
             if (!subPowerUps[index].isBought)
             {
-                subPowerUps[index].SetPrice(c.currency, c.value);
+                subPowerUps[index].SetPrice(price.currency, price.value);
                 subPowerUps[index].ResetMainTweens();
                 subPowerUps[index].Activate(0.0f, hideCards);
             }

@@ -105,7 +105,7 @@ public class UiScreenStorage : UiScreen
                 Analytics.Instance.logPurchaseEvent("storage_powerup", sub.offlineCurrency, sub.offlinePrice);
         } else
         {
-            int rewardAmount = (int)Singleton<LootManager>.Instance.rankRewards[0].rewardAmount;
+            int rewardAmount = Singleton<LootManager>.Instance.rankRewards[0].rewardAmount;
             sub.InitCurrency(rewardType, rewardAmount);
             if (rewardType == RankPreferences.RewardType.Coins)
             {

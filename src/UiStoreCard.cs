@@ -99,7 +99,7 @@ public class UiStoreCard : UiCard
     /// </summary>
     public void ExecuteButtonPay()
     {
-        CompleteProject.Purchaser p = Singleton<CompleteProject.Purchaser>.Instance;
+        CompleteProject.Purchaser purchaser = Singleton<CompleteProject.Purchaser>.Instance;
 
         // Every case waits for the store to finish loading, so taps before then do nothing.
         switch (type)
@@ -109,7 +109,7 @@ public class UiStoreCard : UiCard
                 {
                     // Coin packs are bought with in-game money by conversion; a failed conversion
                     // switches the store to the money tab.
-                    if (!p.ConvertProductID(key))
+                    if (!purchaser.ConvertProductID(key))
                     {
 					    Singleton<UiManager>.Instance.screenStore.ExecuteToggleMoney();
                     }
@@ -120,13 +120,13 @@ public class UiStoreCard : UiCard
                 {
 				    // Money and in-app gear go through a real purchase by product key, so the key
 				    // must match a configured product id.
-				    p.BuyProductID(key);
+				    purchaser.BuyProductID(key);
                 }
 			    break;
 		    case Type.ConvertGear:
                 if (Singleton<UiManager>.Instance.screenStore.isLoaded)
                 {
-                    if (!p.ConvertProductID(key))
+                    if (!purchaser.ConvertProductID(key))
                     {
 					    Singleton<UiManager>.Instance.screenStore.ExecuteToggleMoney();
                     }
@@ -135,7 +135,7 @@ public class UiStoreCard : UiCard
 		    case Type.InAppGear:
                 if (Singleton<UiManager>.Instance.screenStore.isLoaded)
                 {
-				    p.BuyProductID(key);
+				    purchaser.BuyProductID(key);
                 }
 			    break;
         }
