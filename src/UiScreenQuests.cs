@@ -65,8 +65,8 @@ public class UiScreenQuests : UiScreen
                 break;
             }
         }
-        // noActiveQuest stays true only when no quest is active; the screen then waits for the first locked
-        // quest or, when none is left, shows just the progress card.
+        // noActiveQuest stays true only when no quest is active; the screen then waits for the first
+        // locked quest or, when none is left, shows just the progress card.
         if (noActiveQuest)
         {
             for (int i = 0; i < allQuests.Count; ++i)
@@ -133,8 +133,8 @@ public class UiScreenQuests : UiScreen
         }
         for (int index = 0; index < cards.Length; ++index)
         {
-            // This hides indices 0 through hiddenCardCount - 1; when hiddenCardCount is 0, every card stays
-            // visible.
+            // This hides indices 0 through hiddenCardCount - 1; when hiddenCardCount is 0, every card
+            // stays visible.
             if (hiddenCardCount - 1 >= 0 && hiddenCardCount - 1 >= index)
                 cards[index].gameObject.SetActive(false);
             else
